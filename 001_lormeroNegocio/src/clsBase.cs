@@ -73,7 +73,7 @@ namespace lormero.Negocio
         /// Para utilização dos métodos das camadas de negócio, os valores MinValue e String.Empty são
         /// convertidos para null para que sejam inseridos no banco como null
         /// </summary>
-        protected static object[] MinValueToNull(object[] valores)
+        protected static object[] MinValueToNull(params object[] valores)
         {
             if (valores == null)
                 return null;

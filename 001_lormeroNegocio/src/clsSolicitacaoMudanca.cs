@@ -23,6 +23,17 @@ namespace lormero.Negocio
         const string c_pr_solicitacao_mudanca_altera = "pr_solicitacao_mudanca_altera";
         const string c_pr_solicitacao_mudanca_seleciona = "pr_solicitacao_mudanca_seleciona";
         const string c_pr_solicitacao_mudanca_seleciona_paginada = "pr_solicitacao_mudanca_seleciona_paginado";
+
+        /// <summary>
+        /// Tabelas devolvidas por Carregar (pr_combo_seleciona), na ordem
+        /// </summary>
+        public enum TabelasConsulta
+        {
+            CONSULTA_STATUS = 0,
+            CONSULTA_CLIENTES,
+            CONSULTA_SEGMENTO,
+            CONSULTA_USUARIO
+        }
         
 
         private int v_cd_solicitacao_mudanca;

@@ -77,6 +77,15 @@ public class IPadraoPaginaCadastroAdmin : Ipadraopagina
     }
 
     /// <summary>
+    /// Valores de tipoOperacao
+    /// </summary>
+    protected enum TipoAcao
+    {
+        Incluir = 1,
+        Alterar = 2
+    }
+
+    /// <summary>
     /// Operation mode kept across postbacks: 0 after Cancel, 1 after Include, and derived pages use
     /// 2 for edit.
     /// </summary>

@@ -8,20 +8,7 @@ using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using System.Web.UI.HtmlControls;
 
-using lormero.Servico.Admin;
-using lormero.Framework;
-using lormero.Entidade.Admin;
-using lormero.Util.IO;
-using lormero.BancoDados;
-using lormero.BancoDados.Fabricas;
-using lormero.BancoDados.Infra;
-using lormero.BancoDados.Infra.Fabricas;
-using lormero.Web.UI;
 
-using lormero.Servico.Admin.Schedule;
-using lormero.Datasul.Servico;
-using lormero.Datasul.Entidade.MANUTENCAO;
-using lormero.Util.Configuracao;
 
 /// <summary>
 /// Plain holder for one label match; nothing is validated, so any property can be null or empty

@@ -2,7 +2,7 @@ public partial class padraoEfetivaMudanca
 {
     protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
     protected global::System.Web.UI.HtmlControls.HtmlInputHidden hdnValue;
-    protected global::padraoMenu PadraoMenu1;
+    protected global::lormero.Paginas.padraoMenu PadraoMenu1;
     protected global::System.Web.UI.HtmlControls.HtmlTable pnlPesquisa;
     protected global::System.Web.UI.WebControls.Label Label1;
     protected global::System.Web.UI.WebControls.RadioButtonList rbtlOrigem;

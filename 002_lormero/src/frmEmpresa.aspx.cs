@@ -7,7 +7,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using lormero.Web.Controls.UI;
-using lormero.Negocio.Admin;
 using System.Net.Mail;
 using System.Data.SqlClient;
 

@@ -1,7 +1,7 @@
 public partial class padraoEmpresa
 {
     protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
-    protected global::padraoMenu PadraoMenu1;
+    protected global::lormero.Paginas.padraoMenu PadraoMenu1;
     protected global::System.Web.UI.HtmlControls.HtmlTable pnlPesquisa;
     protected global::System.Web.UI.WebControls.Label Label19;
     protected global::lormero.Web.Controls.UI.EditBox txtNomePesq;

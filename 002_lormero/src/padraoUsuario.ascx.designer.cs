@@ -2,7 +2,7 @@ public partial class padraoUsuario
 {
     protected System.Web.UI.HtmlControls.HtmlForm Form1;
     protected System.Web.UI.ScriptManager ScriptManager1;
-    protected padraoMenu PadraoMenu1;
+    protected lormero.Paginas.padraoMenu PadraoMenu1;
     protected System.Web.UI.HtmlControls.HtmlTable pnlCadastro;
     protected System.Web.UI.WebControls.Label Label3;
     protected System.Web.UI.WebControls.TextBox txtemail;

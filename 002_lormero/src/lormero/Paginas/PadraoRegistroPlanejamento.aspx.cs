@@ -5,7 +5,7 @@ using System.Web.SessionState;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using EO.Web; // DatePicker
+using lormero.Web.Controls.UI; // DatePicker
 using System.Data.SqlClient;
 using lormero.Negocio;
 
@@ -184,11 +184,11 @@ namespace lormero.Paginas
         {
             if (this.Page.IsValid)
             {
-                if (dtpEmissaoDePesq.SelectedDate == DateTime.MinValue)
+                if (dtpEmissaoDePesq.Value == DateTime.MinValue)
                 {
                     this.ClientMessage(this.btnConfirmar, "Favor informar a Data inicial.");
                 }
-                else if (dtpEmissaoAtePesq.SelectedDate == DateTime.MinValue)
+                else if (dtpEmissaoAtePesq.Value == DateTime.MinValue)
                 {
                     this.ClientMessage(this.btnConfirmar, "Favor informar a Data final.");
                 }
@@ -199,7 +199,7 @@ namespace lormero.Paginas
                     {
                         try
                         {
-                            cls.GeraCLT(dtpEmissaoDePesq.SelectedDate, dtpEmissaoAtePesq.SelectedDate,
+                            cls.GeraCLT(dtpEmissaoDePesq.Value, dtpEmissaoAtePesq.Value,
                                      Convert.ToInt32(this.cboFornecedor.SelectedValue), Convert.ToInt32(this.cboCentroCusto.SelectedValue), this.txtValorBase.ValueDecimal, this.txtValorAjudaCusto.ValueDecimal, 
                                         this.txtValorVR.ValueDecimal, Convert.ToInt32(this.cboTipoDocumentoPesq.SelectedValue));
 
@@ -214,7 +214,7 @@ namespace lormero.Paginas
                     {
                         try
                         {
-                            cls.GeraEstagio(dtpEmissaoDePesq.SelectedDate, dtpEmissaoAtePesq.SelectedDate,
+                            cls.GeraEstagio(dtpEmissaoDePesq.Value, dtpEmissaoAtePesq.Value,
                                      Convert.ToInt32(this.cboFornecedor.SelectedValue), Convert.ToInt32(this.cboCentroCusto.SelectedValue), this.txtValorBase.ValueDecimal, 
                                         this.txtValorAjudaCusto.ValueDecimal, Convert.ToInt32(this.cboTipoDocumentoPesq.SelectedValue));
 
@@ -229,7 +229,7 @@ namespace lormero.Paginas
                     {
                         try
                         {
-                            cls.GeraTerceiros(dtpEmissaoDePesq.SelectedDate, dtpEmissaoAtePesq.SelectedDate,
+                            cls.GeraTerceiros(dtpEmissaoDePesq.Value, dtpEmissaoAtePesq.Value,
                                      Convert.ToInt32(this.cboFornecedor.SelectedValue), Convert.ToInt32(this.cboCentroCusto.SelectedValue), this.txtValorBase.ValueDecimal, 
                                         this.txtValorAjudaCusto.ValueDecimal, Convert.ToInt32(this.cboTipoDocumentoPesq.SelectedValue));
                             this.ClientMessage(this.btnConfirmar, "Geração Terceirista efetuada com sucesso: " + this.cboFornecedor.SelectedItem.Text);
@@ -244,7 +244,7 @@ namespace lormero.Paginas
                     {
                         try
                         {
-                            cls.ExcluirLancamentos(dtpEmissaoDePesq.SelectedDate, dtpEmissaoAtePesq.SelectedDate,
+                            cls.ExcluirLancamentos(dtpEmissaoDePesq.Value, dtpEmissaoAtePesq.Value,
                                         Convert.ToInt32(this.cboFornecedor.SelectedValue));
                                         
                             this.ClientMessage(this.btnConfirmar, "Exclusão dos lançamentos efetuada com sucesso: " + this.cboFornecedor.SelectedItem.Text);

@@ -6,7 +6,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using EO.Web;
+using lormero.Web.Controls.UI;
 
 
 namespace lormero.Paginas
@@ -27,9 +27,9 @@ namespace lormero.Paginas
 		protected System.Web.UI.WebControls.RadioButtonList RadioButtonList1;
 		protected System.Web.UI.WebControls.Label dtpInicio0;
 		protected System.Web.UI.WebControls.Label dtpInicio;
-		protected EO.Web.DatePicker dtpEmissaoDePesq;
+		protected lormero.Web.Controls.UI.DatePicker dtpEmissaoDePesq;
 		protected System.Web.UI.WebControls.Label DtpTermino;
-		protected EO.Web.DatePicker dtpEmissaoAtePesq;
+		protected lormero.Web.Controls.UI.DatePicker dtpEmissaoAtePesq;
 		protected System.Web.UI.WebControls.Label lblFornecedor;
 		protected lormero.Web.Controls.UI.ComboBox cboSegmentoEmpresa;
 		protected System.Web.UI.WebControls.Label lblCentroCusto;
@@ -124,12 +124,12 @@ namespace lormero.Paginas
                 //=============valida se o perfil for lormero e tiver data de termino
                 if (RadioButtonList1.SelectedValue == "3")
                 {
-                    if (dtpEmissaoDePesq.SelectedDate == DateTime.MinValue)
+                    if (dtpEmissaoDePesq.Value == DateTime.MinValue)
                     {
                         ClientMessage(btnConfirmar, "Favor informar a Data inicial.");
                         return;
                     }
-                    if (dtpEmissaoAtePesq.SelectedDate == DateTime.MinValue)
+                    if (dtpEmissaoAtePesq.Value == DateTime.MinValue)
                     {
                         ClientMessage(btnConfirmar, "Favor informar a Data final.");
                         return;
@@ -148,7 +148,7 @@ namespace lormero.Paginas
                     // Convert.ToInt32 throws if a combo has no numeric selection, which the catch
                     // reports in litEdita.
                     DataTable dtUsuarios = osMailling.ConsultaUsuarios(Convert.ToInt32(RadioButtonList1.SelectedValue.ToString()),
-                                                        Convert.ToInt32(cboSegmentoEmpresa.SelectedValue), Convert.ToInt32(cboEmpresa.SelectedValue), dtpEmissaoDePesq.SelectedDate, dtpEmissaoAtePesq.SelectedDate);              
+                                                        Convert.ToInt32(cboSegmentoEmpresa.SelectedValue), Convert.ToInt32(cboEmpresa.SelectedValue), dtpEmissaoDePesq.Value, dtpEmissaoAtePesq.Value);              
 
                     if (!(System.IO.Directory.Exists(sCaminhoFisico + @"\saida")))
                     {
