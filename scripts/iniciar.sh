@@ -76,7 +76,7 @@ NGINX
 nginx -c "$DADOS/nginx.conf"
 
 for i in $(seq 120); do
-  curl -s -o /dev/null http://127.0.0.1:8080/Default.aspx && break
+  curl -sf -o /dev/null http://127.0.0.1:8080/Default.aspx && break
   sleep 1
 done
 echo "lormero em http://127.0.0.1:8080/  (login admin@empresa.example, senha lormero1)"

@@ -325,6 +325,7 @@ namespace lormero.Negocio
             this.v_cd_empresa_admin_matriz = v_ds.Tables[0].Rows[0]["cd_empresa_admin_matriz"] == Convert.DBNull ? int.MinValue : Convert.ToInt32(v_ds.Tables[0].Rows[0]["cd_empresa_admin_matriz"].ToString());
             this.v_ds_empresa = v_ds.Tables[0].Rows[0]["ds_empresa"] == Convert.DBNull ? string.Empty : v_ds.Tables[0].Rows[0]["ds_empresa"].ToString();
             this.v_ds_pasta = v_ds.Tables[0].Rows[0]["ds_pasta"] == Convert.DBNull ? string.Empty : v_ds.Tables[0].Rows[0]["ds_pasta"].ToString();
+            this.v_ds_banco = v_ds.Tables[0].Rows[0]["ds_banco"] == Convert.DBNull ? string.Empty : v_ds.Tables[0].Rows[0]["ds_banco"].ToString();
             this.v_ds_banco_oledb = v_ds.Tables[0].Rows[0]["ds_banco_oledb"] == Convert.DBNull ? string.Empty : v_ds.Tables[0].Rows[0]["ds_banco_oledb"].ToString();
             this.v_ds_banco_nfe = v_ds.Tables[0].Rows[0]["ds_banco_nfe"] == Convert.DBNull ? string.Empty : v_ds.Tables[0].Rows[0]["ds_banco_nfe"].ToString();
             this.v_nr_maximo_usuario = v_ds.Tables[0].Rows[0]["nr_maximo_usuario"] == Convert.DBNull ? int.MinValue : Convert.ToInt32(v_ds.Tables[0].Rows[0]["nr_maximo_usuario"]);

@@ -900,7 +900,6 @@ public class Ipadraopagina	: System.Web.UI.Page
             MailMessage mail = new MailMessage();
             SmtpClient client = new SmtpClient();
 
-            client.Host = "smtp.example";
             client.Port = 587;
             client.Credentials = new NetworkCredential("USUARIO_SMTP", "SENHA_SMTP");
             

@@ -58,7 +58,7 @@ namespace lormero.Paginas
             mnuGeral.Items.Add(oItemMudancas);
             mnuGeral.Items[1].ChildItems.Add(new MenuItem("&nbsp;Solicitação de Mudança", "1", "../images/icon_pedidos.gif", "../padraoSolicitacaoMudanca.aspx"));
             mnuGeral.Items[1].ChildItems.Add(new MenuItem("&nbsp;Efetivação de Mudança", "2", "../images/icon_pedidos.gif", "../padraoEfetivaMudanca.aspx"));
-            mnuGeral.Items[1].ChildItems.Add(new MenuItem("&nbsp;ParÃ¢metros de Configuração", "3", "../images/icon_pedidos.gif", "../padraoParametro.aspx"));
+            mnuGeral.Items[1].ChildItems.Add(new MenuItem("&nbsp;Parâmetros de Configuração", "3", "../images/icon_pedidos.gif", "../padraoParametro.aspx"));
 
             MenuItem oItemPlanejamento = new MenuItem("&nbsp;Planejamento");
             oItemPlanejamento.Selectable = false;

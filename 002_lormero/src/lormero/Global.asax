@@ -1,0 +1,1 @@
+<%@ Application Inherits="lormero.Global" Language="C#" %>
