@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.SessionState;
 using Xunit;
@@ -44,6 +46,32 @@ namespace lormero.Tests
             contexto.Session["v_connectionstring"] = lormero.Negocio.clsBase.Encrypt(Producao, "CHAVE_SECRETA", true);
             contexto.Session["v_connectionstring_interno"] = lormero.Negocio.clsBase.Encrypt(
                 Producao.Replace("DATABASE=lormero", "DATABASE=lormero_interno"), "CHAVE_SECRETA", true);
+        }
+
+        /// <summary>O corpo de uma mensagem, decodificado (base64 ou quoted-printable).</summary>
+        public static string Corpo(string mensagem)
+        {
+            int i = mensagem.IndexOf("\n\n");
+            string cabecalho = mensagem.Substring(0, i), corpo = mensagem.Substring(i + 2);
+            if (cabecalho.IndexOf("base64", StringComparison.OrdinalIgnoreCase) >= 0)
+                return Encoding.UTF8.GetString(Convert.FromBase64String(corpo.Trim()));
+            if (cabecalho.IndexOf("quoted-printable", StringComparison.OrdinalIgnoreCase) >= 0)
+            {
+                byte[] bytes = Regex.Replace(corpo, "=\r?\n", "").Select(c => (byte)c).ToArray();
+                System.Collections.Generic.List<byte> saida = new System.Collections.Generic.List<byte>();
+                for (int j = 0; j < bytes.Length; j++)
+                {
+                    if (bytes[j] == '=' && j + 2 < bytes.Length)
+                    {
+                        saida.Add(Convert.ToByte(Encoding.ASCII.GetString(bytes, j + 1, 2), 16));
+                        j += 2;
+                    }
+                    else
+                        saida.Add(bytes[j]);
+                }
+                return Encoding.UTF8.GetString(saida.ToArray());
+            }
+            return corpo;
         }
 
         /// <summary>As mensagens que o SMTP de teste recebeu desde o instante dado.</summary>

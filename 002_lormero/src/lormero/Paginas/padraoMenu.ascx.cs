@@ -29,9 +29,10 @@ namespace lormero.Paginas
 		/// <param name="e"></param>
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
-            // An empty session means it expired or was abandoned; the user is sent back to login
-            // with ErrorNumber=1 so the expiry message shows.
-            if ((Session == null) || (Session.Count == 0))
+            // A session without the logged-in login means it expired or was abandoned (a new
+            // session is never empty: Session_Start stores its title); the user is sent back to
+            // login with ErrorNumber=1 so the expiry message shows.
+            if ((Session == null) || (Session[C_USUARIO_LOGADO_LOGIN] == null))
             {
                 FormsAuthentication.SignOut();
 
