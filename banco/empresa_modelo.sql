@@ -26,13 +26,15 @@ BEGIN
 END//
 
 -- O xml traz o usuário e, por empresa, o perfil: vale o da empresa cd_empresa_admin
+-- (na alteração do usuário ds_senha vem como "remover" e não muda a senha)
 CREATE PROCEDURE pr_usuario_admin_sistema_inclui(xml_dados_usuario_admin TEXT, cd_empresa_admin INT)
 BEGIN
   INSERT INTO usuario (ds_email, ds_senha, cd_perfil) VALUES (
     ExtractValue(xml_dados_usuario_admin, '//dado_usuario_admin/@ds_email'),
-    ExtractValue(xml_dados_usuario_admin, '//dado_usuario_admin/@ds_senha'),
+    NULLIF(ExtractValue(xml_dados_usuario_admin, '//dado_usuario_admin/@ds_senha'), 'remover'),
     NULLIF(ExtractValue(xml_dados_usuario_admin,
-      '//dado_usuario_empresa_admin[@cd_empresa_admin=$cd_empresa_admin]/@cd_perfil'), ''));
+      '//dado_usuario_empresa_admin[@cd_empresa_admin=$cd_empresa_admin]/@cd_perfil'), ''))
+  ON DUPLICATE KEY UPDATE cd_perfil = VALUES(cd_perfil), ds_senha = IFNULL(VALUES(ds_senha), ds_senha);
 END//
 
 CREATE PROCEDURE pr_usuario_admin_sistema_altera(xml_dados_usuario_admin TEXT, cd_empresa_admin INT)

@@ -287,8 +287,7 @@ CREATE PROCEDURE pr_usuario_admin_seleciona_paginada(ds_email VARCHAR(200), cd_e
   pageNumber INT, pageSize INT, sort VARCHAR(100))
 BEGIN
   CREATE TEMPORARY TABLE tmp_pagina AS
-    SELECT u.cd_usuario_admin, e.ds_empresa, u.ds_email, u.fg_habilitado,
-      IF(u.fg_bloqueado = 1, 'Sim', 'Não') AS ds_bloqueado
+    SELECT u.cd_usuario_admin, e.ds_empresa, u.ds_email, u.fg_habilitado, u.fg_bloqueado
     FROM usuario_admin u
     LEFT JOIN usuario_admin_empresa ue ON ue.cd_usuario_admin = u.cd_usuario_admin AND ue.fg_padrao = 1
     LEFT JOIN empresa_admin e ON e.cd_empresa_admin = ue.cd_empresa_admin

@@ -314,7 +314,7 @@ namespace lormero.Negocio
 
             string banco = Decrypt(SqlHelper.ExecuteScalar(
                 v_connectionstring, CommandType.StoredProcedure,
-                c_pr_usuario_admin_habilitar, parms).ToString(), "CHAVE_CRIPTO_PLACEHOLDER", true);
+                c_pr_usuario_admin_habilitar, parms).ToString(), "CHAVE_SECRETA", true);
 
             parms = new SqlParameter[2];
 
@@ -326,7 +326,7 @@ namespace lormero.Negocio
             parms[1] = new SqlParameter(
                 "@fg_habilitado",
                 SqlDbType.Bit);
-            parms[1].Value = v_fg_habilitado;
+            parms[1].Value = !v_fg_habilitado;
 
             MinValueToNull(parms);
 
@@ -411,7 +411,7 @@ namespace lormero.Negocio
                 SqlHelper.ExecuteNonQuery(
                     Decrypt(
                     objEmpresa.Banco,
-                    "CHAVE_CRIPTO_PLACEHOLDER",
+                    "CHAVE_SECRETA",
                     true),
                     CommandType.StoredProcedure,
                     c_pr_sistema_inclui, parms);
@@ -497,7 +497,7 @@ namespace lormero.Negocio
                     SqlHelper.ExecuteNonQuery(
                         Decrypt(
                         objEmpresa.Banco,
-                        "CHAVE_CRIPTO_PLACEHOLDER",
+                        "CHAVE_SECRETA",
                         true),
                         CommandType.StoredProcedure,
                         c_pr_sistema_altera, parms);
@@ -511,7 +511,7 @@ namespace lormero.Negocio
                     SqlHelper.ExecuteNonQuery(
                     Decrypt(
                     objEmpresa.Banco,
-                    "CHAVE_CRIPTO_PLACEHOLDER",
+                    "CHAVE_SECRETA",
                     true),
                     CommandType.StoredProcedure,
                     c_pr_sistema_inclui, parms);
@@ -532,7 +532,7 @@ namespace lormero.Negocio
                 SqlHelper.ExecuteNonQuery(
                     Decrypt(
                     objEmpresa.Banco,
-                    "CHAVE_CRIPTO_PLACEHOLDER",
+                    "CHAVE_SECRETA",
                     true),
                     CommandType.StoredProcedure,
                     c_pr_sistema_exclui, parms);
@@ -596,7 +596,7 @@ namespace lormero.Negocio
         {
             DataSet ds = SqlHelper.ExecuteDataset(Decrypt(
                         banco,
-                        "CHAVE_CRIPTO_PLACEHOLDER",
+                        "CHAVE_SECRETA",
                         true), c_pr_usuario_seleciona,
                         MinValueToNull(new object[] { null, email, null, null, null, null }));
 
