@@ -154,6 +154,13 @@ namespace lormero.Tests
             DataTable perfis = new clsEmpresa().PesquisarPerfil(codigo);
             Assert.Equal(3, perfis.Rows.Count);
             Assert.Contains(perfis.Select(), r => r["ds_perfil"].ToString() == "Administrador");
+
+            // como a página, cria também na homologação, e os dois servidores seguem com os mesmos códigos
+            System.Web.HttpContext.Current.Session["v_connectionstring"] = clsBase.Encrypt(Ambiente.Homologacao, "CHAVE_SECRETA", true);
+            e.IPPRoducao = "127.0.0.2";
+            e.Banco = pasta;
+            Assert.Equal(codigo, e.Inserir(1));
+            Assert.Equal(3, new clsEmpresa().PesquisarPerfil(codigo).Rows.Count);
         }
     }
 }

@@ -217,7 +217,7 @@ namespace lormero.Negocio
 
         public int InserirHomologacao(int codigoUsuario)
         {
-            string v_connectionstring_homologa = v_connectionstring.Replace("203.0.113.10", "192.168.1.112").Replace("SENHA_PRODUCAO", "SENHA_HOMOLOGACAO");
+            string v_connectionstring_homologa = v_connectionstring.Replace(System.Configuration.ConfigurationSettings.AppSettings["IPPRODUCAO"], System.Configuration.ConfigurationSettings.AppSettings["IPHomologacao"]).Replace("SENHA_PRODUCAO", "SENHA_HOMOLOGACAO");
             string v_cmdtext = c_pr_inclui;
             return Convert.ToInt32(SqlHelper.ExecuteDataset(v_connectionstring_homologa,
                                                             v_cmdtext,
