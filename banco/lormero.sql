@@ -134,9 +134,12 @@ BEGIN
   RETURN padrao;
 END//
 
+-- Valor de um atributo do xml; ExtractValue não decodifica as entidades que o XmlWriter escreve
 CREATE FUNCTION fn_xml(xml TEXT, caminho VARCHAR(300)) RETURNS TEXT DETERMINISTIC
 BEGIN
-  RETURN NULLIF(ExtractValue(xml, caminho), '');
+  RETURN NULLIF(REPLACE(REPLACE(REPLACE(REPLACE(REPLACE(REPLACE(REPLACE(REPLACE(
+    ExtractValue(xml, caminho), '&#xD;', '\r'), '&#xA;', '\n'), '&#x9;', '\t'), '&lt;', '<'), '&gt;', '>'),
+    '&quot;', '"'), '&apos;', ''''), '&amp;', '&'), '');
 END//
 
 -- Página da tabela temporária tmp_pagina, na ordem pedida, e em seguida o total

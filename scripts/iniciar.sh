@@ -48,7 +48,7 @@ mkdir -p "$DADOS/correio/tmp" "$DADOS/correio/new" "$DADOS/correio/cur"
   > "$DADOS/smtp.log" 2>&1 &
 echo $! > "$DADOS/smtp.pid"
 
-fastcgi-mono-server4 /applications=/:"$WEB" /socket=tcp:127.0.0.1:9000 > "$DADOS/fastcgi.log" 2>&1 &
+MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$WEB" /socket=tcp:127.0.0.1:9000 > "$DADOS/fastcgi.log" 2>&1 &
 echo $! > "$DADOS/fastcgi.pid"
 
 cat > "$DADOS/nginx.conf" <<NGINX

@@ -76,7 +76,10 @@ namespace lormero.Tests
             valores[botao + ".y"] = "5";
             foreach (KeyValuePair<string, string> v in valores)
                 corpo.Add(new StringContent(v.Value), v.Key);
-            corpo.Add(new ByteArrayContent(conteudo), campoArquivo, nomeArquivo);
+            ByteArrayContent arquivo = new ByteArrayContent(conteudo);
+            arquivo.Headers.ContentDisposition = new System.Net.Http.Headers.ContentDispositionHeaderValue("form-data")
+                { Name = "\"" + campoArquivo + "\"", FileName = "\"" + nomeArquivo + "\"" };
+            corpo.Add(arquivo);
             return Ler(cliente.PostAsync(Acao(), corpo).Result);
         }
 
@@ -120,8 +123,14 @@ namespace lormero.Tests
                 if (opcao.Success)
                     valores[m.Groups[1].Value] = WebUtility.HtmlDecode(opcao.Groups[1].Value + opcao.Groups[2].Value);
             }
+            // o script do DualListBox (setHiddenFields) grava as duas listas antes do envio
+            if (Html.Contains("id=\"lic_lb\""))
+            {
+                valores["LeftListBoxValues"] = Lista("lic_lb");
+                valores["RightListBoxValues"] = Lista("lic_rb");
+            }
             foreach (Match m in Regex.Matches(Html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
-                valores[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
+                valores[m.Groups[1].Value] = Regex.Replace(WebUtility.HtmlDecode(m.Groups[2].Value), "^\r?\n", "");
             if (dados != null)
                 foreach (KeyValuePair<string, string> d in dados)
                 {
@@ -131,6 +140,15 @@ namespace lormero.Tests
                         valores[d.Key] = d.Value;
                 }
             return valores;
+        }
+
+        private string Lista(string id)
+        {
+            Match lista = Regex.Match(Html, "<select[^>]*id=\"" + id + "\"[^>]*>(.*?)</select>", RegexOptions.Singleline);
+            List<string> itens = new List<string>();
+            foreach (Match o in Regex.Matches(lista.Groups[1].Value, "<option[^>]*value=[\"']([^\"']*)[\"'][^>]*>([^<]*)</option>"))
+                itens.Add(WebUtility.HtmlDecode(o.Groups[2].Value) + "|~|" + WebUtility.HtmlDecode(o.Groups[1].Value));
+            return string.Join("|^|", itens);
         }
 
         private static string Atributo(string tag, string nome)

@@ -281,7 +281,7 @@ namespace lormero.Paginas
 
                 // The name is rebuilt with the same prefix pattern used when saving. If it does
                 // not match, File.Exists is false and only the screen is cleared.
-                if (System.Convert.ToInt32(Session["operacao"]) == (int)TipoAcao.Incluir)
+                if (tipoOperacao == (int)TipoAcao.Incluir)
                     arquivo = Session.SessionID + "_" + lbtnArquivo.Text;
                 else
                     arquivo = hdnValue.Value + "_" + lbtnArquivo.Text;
@@ -370,9 +370,10 @@ namespace lormero.Paginas
                 if (cboEmpresa.SelectedIndex > 0)
                     nCodigoEmpresa = Convert.ToInt32(cboEmpresa.SelectedValue);
 
-                // Clearing the left items and the right source, then rebinding, empties the ticket
-                // selection.
+                // The left box gets the tickets of the chosen status and company; with no right
+                // source the tickets already chosen stay in the right box.
                 dlbChamados.LeftBoxItems.Clear();
+                dlbChamados.DataSourceLeft = cls.PesquisarChamados(CodigoStatus, nCodigoEmpresa);
                 dlbChamados.DataSourceRight = null;
                 dlbChamados.DataBind();
 

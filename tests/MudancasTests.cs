@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace lormero.Tests
+{
+    /// <summary>
+    /// Tela de solicitação de mudança (padraoSolicitacaoMudanca.aspx).
+    /// </summary>
+    public class MudancasTests
+    {
+        private static readonly Random sorteio = new Random();
+
+        /// <summary>Abre a inclusão e preenche a solicitação até antes de confirmar.</summary>
+        public static Navegador NovaSolicitacao(int codigo, bool comEmpresas = true)
+        {
+            Navegador n = Navegador.Logado();
+            n.Get("padraoSolicitacaoMudanca.aspx");
+            n.Clicar("btnIncluir");
+            Dictionary<string, string> campos = new Dictionary<string, string> {
+                { "txtIdMudanca", codigo.ToString() }, { "cboStatusSolicitacao", "2" },
+                { "txtTituloEmailClientes", "Título " + codigo }, { "txtdescricaomudanca", "Descrição da mudança" },
+                { "rblTipoMudancao", "2" }, { "chkInclusaoClasse", "on" }, { "txtIdSolicitacaoPrincipal", "555" },
+                { "cboStatus", "1" }, { "cboResponsavel", "1" }, { "cboAprovador", "2" } };
+            string r = n.PostBack("", "", new Dictionary<string, string>(campos) { { "btnSeleciona", "Seleciona" } });
+            Assert.Contains("101 - Erro ao emitir nota fiscal", r);
+            Assert.DoesNotContain("102 - Relatório", r);
+            // o usuário passa o chamado 101 para a direita
+            campos["LeftListBoxValues"] = "103 - Novo campo no cadastro de clientes|~|103";
+            campos["RightListBoxValues"] = "101 - Erro ao emitir nota fiscal|~|101";
+            n.PostBack("cboSegmento", "", new Dictionary<string, string>(campos) { { "cboSegmento", "1" } });
+            Assert.Contains("Empresa Modelo", n.Html);
+            if (comEmpresas)
+                n.PostBack("", "", new Dictionary<string, string> { { "btnSelecionatodos", "Selecionar todos" } });
+            return n;
+        }
+
+        private static string Pesquisar(Navegador n, int codigo)
+        {
+            n.Get("padraoSolicitacaoMudanca.aspx");
+            return n.Clicar("btnPesquisar", new Dictionary<string, string> { { "txtCodigoMudancaPesq", codigo.ToString() } });
+        }
+
+        [Fact]
+        public void Incluir_PesquisarEEditar()
+        {
+            int codigo = sorteio.Next(100000, 999999);
+            Navegador n = NovaSolicitacao(codigo);
+            n.Clicar("btnConfirmar");
+            Assert.Equal("", Regex.Match(n.Html, "id=\"litEdita\"[^>]*>([^<]*)<").Groups[1].Value);
+
+            string r = Pesquisar(n, codigo);
+            Assert.Contains("Título " + codigo, r);
+            Assert.Contains("Título " + codigo, n.Clicar("btnPesquisar", new Dictionary<string, string> { { "cboStatusPesq0", "2" }, { "cboAprovadorPesq", "2" } }));
+            Assert.DoesNotContain("Título " + codigo, n.Clicar("btnPesquisar", new Dictionary<string, string> { { "cboStatusPesq0", "4" } }));
+
+            Pesquisar(n, codigo);
+            r = n.Clicar(UsuariosTests.CampoDaLinha(n.Html, codigo.ToString(), "btnEditar"));
+            Assert.Contains("value=\"Título " + codigo + "\"", r);
+            Assert.Matches("<select[^>]*id=\"lic_rb\"[^>]*>\\s*<option value=.101.", r);
+            Assert.Matches("checked=\"checked\"[^>]*/><label[^>]*>Empresa Modelo", r);
+            r = n.Clicar("btnConfirmar", new Dictionary<string, string> { { "txtTituloEmailClientes", "Alterado " + codigo } });
+            Assert.Contains("Alteração efetuada com sucesso.", r);
+            Assert.Contains("Alterado " + codigo, Pesquisar(n, codigo));
+        }
+
+        [Fact]
+        public void Incluir_SemEmpresaERecusado()
+        {
+            Navegador n = NovaSolicitacao(sorteio.Next(100000, 999999), false);
+            Assert.Contains("Favor informar ao menos uma empresa para atualização.", n.Clicar("btnConfirmar"));
+        }
+
+        [Fact]
+        public void Arquivo_AnexarBaixarERemover()
+        {
+            string nome = "script_" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".sql";
+            byte[] conteudo = Encoding.UTF8.GetBytes("UPDATE tabela SET campo = 1;");
+            Navegador n = NovaSolicitacao(sorteio.Next(100000, 999999));
+            Assert.Contains("Nenhum arquivo selecionado.", n.Enviar("btnEditarArquivo", "FileArquivo", "", new byte[0]));
+
+            string r = n.Enviar("btnEditarArquivo", "FileArquivo", nome, conteudo);
+            Assert.Contains(">" + nome + "</a>", r);
+            r = n.PostBack("lbtnArquivo");
+            string url = WebUtility.HtmlDecode(Regex.Match(r, "window.open\\('/([^']*)'").Groups[1].Value);
+            Assert.Equal(conteudo, n.Baixar(url));
+
+            r = n.Clicar("btnExcluirArquivo");
+            Assert.DoesNotContain(">" + nome + "</a>", r);
+            Assert.Empty(Directory.GetFiles("/var/tmp/lormero/arquivos/script", "*_" + nome));
+        }
+    }
+}
