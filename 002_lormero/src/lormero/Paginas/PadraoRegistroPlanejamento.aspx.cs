@@ -127,7 +127,7 @@ namespace lormero.Paginas
 		/// </summary>
 		private void InitializeComponent()
 		{    
-			this.btnConfirmar.Click += new System.Web.UI.ImageClickEventHandler(this.btnConfirmar_Click);
+			this.btnConfirmar.Click += new System.Web.UI.ImageClickEventHandler(this.btnConfirmar_Click1);
 			this.btnCancelar.Click += new System.Web.UI.ImageClickEventHandler(this.btnCancelar_Click);
 		}
 		#endregion
