@@ -12,7 +12,11 @@ done
 /usr/bin/python3 -c "import aiosmtpd" 2>/dev/null || bash "$RAIZ/scripts/instalar.sh"
 mkdir -p "$DADOS" /var/tmp/lormero/arquivos /var/tmp/lormero/vss/desenvolvimento /var/tmp/lormero/vss/teste /var/tmp/lormero/vss/producao
 
+# os processos do nginx (usuário nobody) gravam na pasta de dados
+chmod 755 "$DADOS"
+
 dotnet build "$RAIZ/002_lormero/lormero.csproj" -nologo -v q
+dotnet build "$RAIZ/003_lormeroWebControls/exemplo/exemplo.csproj" -nologo -v q
 
 # $1 nome, $2 ip, $3 senha do usuário lormero, $4 ds_banco da empresa modelo
 iniciar_banco() {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.SessionState;
 using Xunit;
@@ -48,29 +47,13 @@ namespace lormero.Tests
                 Producao.Replace("DATABASE=lormero", "DATABASE=lormero_interno"), "CHAVE_SECRETA", true);
         }
 
-        /// <summary>O corpo de uma mensagem, decodificado (base64 ou quoted-printable).</summary>
+        /// <summary>O corpo de uma mensagem, decodificado do base64 em que o SmtpClient o envia.</summary>
         public static string Corpo(string mensagem)
         {
             int i = mensagem.IndexOf("\n\n");
             string cabecalho = mensagem.Substring(0, i), corpo = mensagem.Substring(i + 2);
             if (cabecalho.IndexOf("base64", StringComparison.OrdinalIgnoreCase) >= 0)
                 return Encoding.UTF8.GetString(Convert.FromBase64String(corpo.Trim()));
-            if (cabecalho.IndexOf("quoted-printable", StringComparison.OrdinalIgnoreCase) >= 0)
-            {
-                byte[] bytes = Regex.Replace(corpo, "=\r?\n", "").Select(c => (byte)c).ToArray();
-                System.Collections.Generic.List<byte> saida = new System.Collections.Generic.List<byte>();
-                for (int j = 0; j < bytes.Length; j++)
-                {
-                    if (bytes[j] == '=' && j + 2 < bytes.Length)
-                    {
-                        saida.Add(Convert.ToByte(Encoding.ASCII.GetString(bytes, j + 1, 2), 16));
-                        j += 2;
-                    }
-                    else
-                        saida.Add(bytes[j]);
-                }
-                return Encoding.UTF8.GetString(saida.ToArray());
-            }
             return corpo;
         }
 
