@@ -63,6 +63,16 @@ namespace lormero.Tests
             string r = n.Clicar("btnPesquisar", new Dictionary<string, string> { { "txtemailPesq", "planejamento" }, { "cbdEmpresaPesq", "1" } });
             Assert.Contains("planejamento.um@empresa.example", r);
             Assert.DoesNotContain(">admin@empresa.example<", r);
+
+            // ordenado pelo e-mail (o cabeçalho da coluna) e paginado de 10 em 10 (o link ">")
+            for (int i = 0; i < 11; i++)
+                SiteTests.NovoUsuario("zz" + i);
+            n.Clicar("btnPesquisar", new Dictionary<string, string> { { "txtemailPesq", "empresa.example" }, { "cbdEmpresaPesq", "-2147483648" } });
+            r = n.PostBack(Regex.Match(n.Html, "__doPostBack\\(&#39;(dtgDados[^&]*)&#39;,&#39;&#39;\\)\">E-mail").Groups[1].Value);
+            Assert.Matches("^<td>admin@empresa.example</td>", Regex.Match(r, "<td>[^<]*@empresa.example</td>").Value);
+            r = n.PostBack(Regex.Match(r, "__doPostBack\\(&#39;(dtgDados[^&]*)&#39;,&#39;&#39;\\)\">&gt;<").Groups[1].Value);
+            Assert.DoesNotContain(">admin@empresa.example<", r);
+            Assert.Contains("@empresa.example</td>", r);
         }
 
         [Fact]
