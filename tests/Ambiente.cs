@@ -35,8 +35,6 @@ namespace lormero.Tests
         {
             AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".hostingVirtualPath", "/");
-            AppDomain.CurrentDomain.SetData(".hostingInstallDir", AppDomain.CurrentDomain.BaseDirectory);
             HttpContext contexto = new HttpContext(new HttpRequest("", Navegador.Site, ""), new HttpResponse(TextWriter.Null));
             SessionStateUtility.AddHttpSessionStateToContext(contexto, new HttpSessionStateContainer("teste",
                 new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true,
