@@ -66,6 +66,7 @@ http {
   fastcgi_temp_path $DADOS/nginx-fastcgi;
   server {
     listen 127.0.0.1:8080;
+    charset utf-8;
     root $WEB;
     location / {
       include /etc/nginx/fastcgi_params;

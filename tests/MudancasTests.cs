@@ -69,6 +69,14 @@ namespace lormero.Tests
         }
 
         [Fact]
+        public void Tela_MenuSemScriptQueQuebraOScriptManager()
+        {
+            string r = Navegador.Logado().Get("padraoSolicitacaoMudanca.aspx");
+            Assert.Contains("ScriptManager", r);
+            Assert.DoesNotContain("new Sys.WebForms.Menu", r);
+        }
+
+        [Fact]
         public void Incluir_SemEmpresaERecusado()
         {
             Navegador n = NovaSolicitacao(sorteio.Next(100000, 999999), false);

@@ -16,6 +16,7 @@ namespace lormero.Tests
         private readonly HttpClient cliente;
         public string Html { get; private set; }
         public string Url { get; private set; }
+        public string Charset { get; private set; }
 
         public Navegador()
         {
@@ -98,6 +99,7 @@ namespace lormero.Tests
         {
             Url = resposta.RequestMessage.RequestUri.ToString();
             Html = resposta.Content.ReadAsStringAsync().Result;
+            Charset = resposta.Content.Headers.ContentType?.CharSet;
             Xunit.Assert.True(resposta.IsSuccessStatusCode, Url + " " + (int)resposta.StatusCode + "\n" + Html);
             return Html;
         }

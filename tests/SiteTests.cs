@@ -49,6 +49,23 @@ namespace lormero.Tests
         }
 
         [Fact]
+        public void Pagina_ChegaComoUtf8()
+        {
+            Navegador n = new Navegador();
+            Assert.Contains("Administração", n.Get("Default.aspx"));
+            Assert.Equal("utf-8", n.Charset);
+        }
+
+        [Fact]
+        public void LoginFalho_TelasMandamOLogin()
+        {
+            Navegador n = new Navegador();
+            n.Entrar("ninguem@empresa.example", "x");
+            foreach (string tela in new[] { "Home.aspx", "padraoUsuario.aspx" })
+                Assert.Contains("window.open('Default.aspx?ErrorNumber=1'", n.Get(tela));
+        }
+
+        [Fact]
         public void SessaoExpiradaESair()
         {
             Assert.Contains("Sessão do usuário expirou", new Navegador().Get("Default.aspx?ErrorNumber=1"));

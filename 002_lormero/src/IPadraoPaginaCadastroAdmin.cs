@@ -111,15 +111,11 @@ public class IPadraoPaginaCadastroAdmin : Ipadraopagina
     #endregion
     #region OnInit
     /// <summary>
-    /// The base page's OnInit only runs when there is no HTTP context, so during a normal request
-    /// its initialisation is skipped.
+    /// The base page's OnInit checks the session during a request, as on every other page.
     /// </summary>
     protected override void OnInit(EventArgs e)
     {
-        if (Context == null)
-        {
-            base.OnInit(e);
-        }
+        base.OnInit(e);
 
     }
     #endregion

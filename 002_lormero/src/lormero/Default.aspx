@@ -31,8 +31,8 @@
             </tr>
             <tr>
                 <td></td>
-                <td><asp:ImageButton ID="btnConfirmar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Entrar" />
-                    <asp:ImageButton ID="btnEsqueciSenha" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Esqueci minha senha" CausesValidation="false" /></td>
+                <td><asp:ImageButton ID="btnConfirmar" runat="server" ImageUrl="~/images/btn_entrar.gif" AlternateText="Entrar" />
+                    <asp:ImageButton ID="btnEsqueciSenha" runat="server" ImageUrl="~/images/btn_esqueci_senha.gif" AlternateText="Esqueci minha senha" CausesValidation="false" /></td>
             </tr>
         </table>
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />

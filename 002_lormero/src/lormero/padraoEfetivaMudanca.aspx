@@ -40,7 +40,7 @@
             </tr>
             <tr>
                 <td></td>
-                <td><asp:ImageButton ID="btnProcessar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Processar" OnClick="btnProcessar_Click" /></td>
+                <td><asp:ImageButton ID="btnProcessar" runat="server" ImageUrl="~/images/btn_processar.gif" AlternateText="Processar" OnClick="btnProcessar_Click" /></td>
             </tr>
             <tr>
                 <td>Copiados:</td>

@@ -14,8 +14,8 @@
             <tr>
                 <td><asp:Label ID="Label19" runat="server" Text="Nome:" /></td>
                 <td><lormero:EditBox ID="txtNomePesq" runat="server" Format="Texto" /></td>
-                <td><asp:ImageButton ID="btnPesquisar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Pesquisar" CausesValidation="false" OnClick="btnPesquisar_Click" />
-                    <asp:ImageButton ID="btnIncluir" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Incluir" CausesValidation="false" OnClick="btnIncluir_Click" />
+                <td><asp:ImageButton ID="btnPesquisar" runat="server" ImageUrl="~/images/btn_pesquisar.gif" AlternateText="Pesquisar" CausesValidation="false" OnClick="btnPesquisar_Click" />
+                    <asp:ImageButton ID="btnIncluir" runat="server" ImageUrl="~/images/btn_incluir.gif" AlternateText="Incluir" CausesValidation="false" OnClick="btnIncluir_Click" />
                     <asp:Button ID="Button1" runat="server" Text="Contratos" CausesValidation="false" OnClick="Button1_Click" /></td>
             </tr>
             <tr><td colspan="3"><asp:Label ID="litPesquisa" runat="server" ForeColor="Red" /></td></tr>
@@ -33,8 +33,8 @@
                         <asp:BoundColumn DataField="nr_maximo_usuario" HeaderText="Usuários" />
                         <asp:TemplateColumn>
                             <ItemTemplate>
-                                <asp:ImageButton ID="btnEditar" runat="server" CommandName="Editar" ImageUrl="~/images/blank.gif" AlternateText="Editar" CausesValidation="false" />
-                                <asp:ImageButton ID="btnExcluir" runat="server" CommandName="Excluir" ImageUrl="~/images/blank.gif" AlternateText="Excluir" CausesValidation="false" />
+                                <asp:ImageButton ID="btnEditar" runat="server" CommandName="Editar" ImageUrl="~/images/btn_editar.gif" AlternateText="Editar" CausesValidation="false" />
+                                <asp:ImageButton ID="btnExcluir" runat="server" CommandName="Excluir" ImageUrl="~/images/btn_excluir.gif" AlternateText="Excluir" CausesValidation="false" />
                             </ItemTemplate>
                         </asp:TemplateColumn>
                     </Columns>
@@ -102,8 +102,8 @@
             <tr>
                 <td colspan="2">
                     <input type="hidden" id="hdnValue" runat="server" />
-                    <asp:ImageButton ID="btnConfirmar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Confirmar" OnClick="btnConfirmar_Click" />
-                    <asp:ImageButton ID="btnCancelar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Cancelar" CausesValidation="false" OnClick="btnCancelar_Click" />
+                    <asp:ImageButton ID="btnConfirmar" runat="server" ImageUrl="~/images/btn_confirmar.gif" AlternateText="Confirmar" OnClick="btnConfirmar_Click" />
+                    <asp:ImageButton ID="btnCancelar" runat="server" ImageUrl="~/images/btn_cancelar.gif" AlternateText="Cancelar" CausesValidation="false" OnClick="btnCancelar_Click" />
                     <asp:Label ID="litEdita" runat="server" ForeColor="Red" />
                     <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
                 </td>

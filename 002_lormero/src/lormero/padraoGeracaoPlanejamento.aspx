@@ -64,8 +64,8 @@
             </tr>
             <tr>
                 <td colspan="2">
-                    <asp:ImageButton ID="btnConfirmar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Confirmar" />
-                    <asp:ImageButton ID="btnCancelar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Cancelar" CausesValidation="false" />
+                    <asp:ImageButton ID="btnConfirmar" runat="server" ImageUrl="~/images/btn_confirmar.gif" AlternateText="Confirmar" />
+                    <asp:ImageButton ID="btnCancelar" runat="server" ImageUrl="~/images/btn_cancelar.gif" AlternateText="Cancelar" CausesValidation="false" />
                     <asp:Label ID="litEdita" runat="server" ForeColor="Red" />
                     <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
                 </td>

@@ -42,8 +42,8 @@
                 <td><asp:Label ID="Label38" runat="server" Text="Aprovador:" /></td>
                 <td><lormero:ComboBox ID="cboAprovadorPesq" runat="server" DataTextField="ds_email" DataValueField="cd_usuario_admin" /></td>
                 <td colspan="2">
-                    <asp:ImageButton ID="btnPesquisar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Pesquisar" CausesValidation="false" OnClick="btnPesquisar_Click" />
-                    <asp:ImageButton ID="btnIncluir" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Incluir" CausesValidation="false" OnClick="btnIncluir_Click" />
+                    <asp:ImageButton ID="btnPesquisar" runat="server" ImageUrl="~/images/btn_pesquisar.gif" AlternateText="Pesquisar" CausesValidation="false" OnClick="btnPesquisar_Click" />
+                    <asp:ImageButton ID="btnIncluir" runat="server" ImageUrl="~/images/btn_incluir.gif" AlternateText="Incluir" CausesValidation="false" OnClick="btnIncluir_Click" />
                 </td>
             </tr>
             <tr><td colspan="4"><asp:Label ID="litPesquisa" runat="server" ForeColor="Red" /></td></tr>
@@ -61,7 +61,7 @@
                         <asp:BoundColumn DataField="ds_aprovador" HeaderText="Aprovador" SortExpression="ds_aprovador" />
                         <asp:TemplateColumn>
                             <ItemTemplate>
-                                <asp:ImageButton ID="btnEditar" runat="server" CommandName="Editar" ImageUrl="~/images/blank.gif" AlternateText="Editar" CausesValidation="false" />
+                                <asp:ImageButton ID="btnEditar" runat="server" CommandName="Editar" ImageUrl="~/images/btn_editar.gif" AlternateText="Editar" CausesValidation="false" />
                             </ItemTemplate>
                         </asp:TemplateColumn>
                     </Columns>
@@ -136,8 +136,8 @@
                 <td><asp:Label ID="Label27" runat="server" Text="Arquivo de script:" /></td>
                 <td colspan="3"><asp:LinkButton ID="lbtnArquivo" runat="server" CausesValidation="false" OnClick="lbtnArquivo_Click" />
                     <asp:FileUpload ID="FileArquivo" runat="server" />
-                    <asp:ImageButton ID="btnEditarArquivo" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Anexar" CausesValidation="false" OnClick="btnEditarArquivo_Click" />
-                    <asp:ImageButton ID="btnExcluirArquivo" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Remover anexo" CausesValidation="false" OnClick="btnExcluirArquivo_Click" />
+                    <asp:ImageButton ID="btnEditarArquivo" runat="server" ImageUrl="~/images/btn_anexar.gif" AlternateText="Anexar" CausesValidation="false" OnClick="btnEditarArquivo_Click" />
+                    <asp:ImageButton ID="btnExcluirArquivo" runat="server" ImageUrl="~/images/btn_remover_anexo.gif" AlternateText="Remover anexo" CausesValidation="false" OnClick="btnExcluirArquivo_Click" />
                     <asp:Image ID="Image1" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Anexo" Visible="false" /></td>
             </tr>
             <tr>
@@ -163,8 +163,8 @@
                     <asp:Label ID="litEdita" runat="server" ForeColor="Red" />
                     <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
                     <asp:CustomValidator ID="csvGeral" runat="server" Display="None" />
-                    <asp:ImageButton ID="btnConfirmar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Confirmar" OnClick="btnConfirmar_Click1" />
-                    <asp:ImageButton ID="btnCancelar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Cancelar" CausesValidation="false" OnClick="btnCancelar_Click" />
+                    <asp:ImageButton ID="btnConfirmar" runat="server" ImageUrl="~/images/btn_confirmar.gif" AlternateText="Confirmar" OnClick="btnConfirmar_Click1" />
+                    <asp:ImageButton ID="btnCancelar" runat="server" ImageUrl="~/images/btn_cancelar.gif" AlternateText="Cancelar" CausesValidation="false" OnClick="btnCancelar_Click" />
                 </td>
             </tr>
         </table>

@@ -16,8 +16,8 @@
                 <td><asp:TextBox ID="txtemailPesq" runat="server" /></td>
                 <td><asp:Label ID="Label2" runat="server" Text="Empresa:" /></td>
                 <td><lormero:ComboBox ID="cbdEmpresaPesq" runat="server" DataTextField="ds_empresa" DataValueField="cd_empresa_admin" /></td>
-                <td><asp:ImageButton ID="btnPesquisar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Pesquisar" CausesValidation="false" OnClick="btnPesquisar_Click" />
-                    <asp:ImageButton ID="btnIncluir" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Incluir" CausesValidation="false" OnClick="btnIncluir_Click" /></td>
+                <td><asp:ImageButton ID="btnPesquisar" runat="server" ImageUrl="~/images/btn_pesquisar.gif" AlternateText="Pesquisar" CausesValidation="false" OnClick="btnPesquisar_Click" />
+                    <asp:ImageButton ID="btnIncluir" runat="server" ImageUrl="~/images/btn_incluir.gif" AlternateText="Incluir" CausesValidation="false" OnClick="btnIncluir_Click" /></td>
             </tr>
             <tr><td colspan="5"><asp:Label ID="litPesquisa" runat="server" ForeColor="Red" /></td></tr>
         </table>
@@ -34,10 +34,10 @@
                         <asp:BoundColumn DataField="fg_bloqueado" HeaderText="Bloqueado" />
                         <asp:TemplateColumn>
                             <ItemTemplate>
-                                <asp:ImageButton ID="btnEditar" runat="server" CommandName="Editar" ImageUrl="~/images/blank.gif" AlternateText="Editar" CausesValidation="false" />
-                                <asp:ImageButton ID="btnExcluir" runat="server" CommandName="Excluir" ImageUrl="~/images/blank.gif" AlternateText="Excluir" CausesValidation="false" />
-                                <asp:ImageButton ID="btnResetar" runat="server" CommandName="Resetar" ImageUrl="~/images/blank.gif" AlternateText="Resetar senha" CausesValidation="false" />
-                                <asp:ImageButton ID="btnAbilitar" runat="server" CommandName="Abilitar" ImageUrl="~/images/blank.gif" AlternateText="Habilitar/Desabilitar" CausesValidation="false" />
+                                <asp:ImageButton ID="btnEditar" runat="server" CommandName="Editar" ImageUrl="~/images/btn_editar.gif" AlternateText="Editar" CausesValidation="false" />
+                                <asp:ImageButton ID="btnExcluir" runat="server" CommandName="Excluir" ImageUrl="~/images/btn_excluir.gif" AlternateText="Excluir" CausesValidation="false" />
+                                <asp:ImageButton ID="btnResetar" runat="server" CommandName="Resetar" ImageUrl="~/images/btn_resetar_senha.gif" AlternateText="Resetar senha" CausesValidation="false" />
+                                <asp:ImageButton ID="btnAbilitar" runat="server" CommandName="Abilitar" ImageUrl="~/images/btn_habilitar.gif" AlternateText="Habilitar/Desabilitar" CausesValidation="false" />
                             </ItemTemplate>
                         </asp:TemplateColumn>
                     </Columns>
@@ -80,7 +80,7 @@
                             <asp:BoundColumn DataField="nr_filtro_ip" HeaderText="IP" />
                             <asp:TemplateColumn>
                                 <ItemTemplate>
-                                    <asp:ImageButton ID="btnExcluirIp" runat="server" CommandName="Excluir" ImageUrl="~/images/blank.gif" AlternateText="Excluir" CausesValidation="false" />
+                                    <asp:ImageButton ID="btnExcluirIp" runat="server" CommandName="Excluir" ImageUrl="~/images/btn_excluir.gif" AlternateText="Excluir" CausesValidation="false" />
                                 </ItemTemplate>
                             </asp:TemplateColumn>
                         </Columns>
@@ -90,8 +90,8 @@
             <tr>
                 <td colspan="2">
                     <input type="hidden" id="hdnValue" runat="server" />
-                    <asp:ImageButton ID="btnConfirmar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Confirmar" OnClick="btnConfirmar_Click" />
-                    <asp:ImageButton ID="btnCancelar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Cancelar" CausesValidation="false" OnClick="btnCancelar_Click" />
+                    <asp:ImageButton ID="btnConfirmar" runat="server" ImageUrl="~/images/btn_confirmar.gif" AlternateText="Confirmar" OnClick="btnConfirmar_Click" />
+                    <asp:ImageButton ID="btnCancelar" runat="server" ImageUrl="~/images/btn_cancelar.gif" AlternateText="Cancelar" CausesValidation="false" OnClick="btnCancelar_Click" />
                     <asp:Label ID="litEdita" runat="server" ForeColor="Red" />
                 </td>
             </tr>

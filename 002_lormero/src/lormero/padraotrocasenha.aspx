@@ -27,8 +27,8 @@
                     <asp:CompareValidator ID="CompareValidator1" runat="server" ControlToValidate="txtConfirma" ControlToCompare="txtNovaSenha" ErrorMessage="A confirmação não confere com a nova senha." Text="*" /></td>
             </tr>
         </table>
-        <asp:ImageButton ID="btnConfirmar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Confirmar" />
-        <asp:ImageButton ID="btnCancelar" runat="server" ImageUrl="~/images/blank.gif" AlternateText="Cancelar" CausesValidation="false" />
+        <asp:ImageButton ID="btnConfirmar" runat="server" ImageUrl="~/images/btn_confirmar.gif" AlternateText="Confirmar" />
+        <asp:ImageButton ID="btnCancelar" runat="server" ImageUrl="~/images/btn_cancelar.gif" AlternateText="Cancelar" CausesValidation="false" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <asp:Label ID="litTroca" runat="server" ForeColor="Red" />
     </form>

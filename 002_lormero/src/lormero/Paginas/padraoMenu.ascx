@@ -8,4 +8,6 @@
         </td>
     </tr>
 </table>
-<asp:Menu ID="mnuGeral" runat="server" Orientation="Horizontal" StaticDisplayLevels="1" />
+<asp:Menu ID="mnuGeral" runat="server" Orientation="Horizontal" StaticDisplayLevels="1" RenderingMode="Table">
+    <DynamicMenuStyle BackColor="White" BorderColor="Gray" BorderStyle="Solid" BorderWidth="1px" />
+</asp:Menu>
