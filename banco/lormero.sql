@@ -321,6 +321,11 @@ BEGIN
   SELECT ds_pasta INTO v_modelo FROM empresa_admin
     WHERE cd_empresa_admin = fn_xml(xml, '//dado_empresa_admin/@cd_empresa_modelo');
 
+  -- o banco é clonado antes: se a clonagem falha, nenhuma linha fica em empresa_admin
+  IF v_modelo IS NOT NULL THEN
+    CALL pr_clona_banco(v_modelo, v_pasta);
+  END IF;
+
   INSERT INTO empresa_admin (cd_empresa_admin_matriz, ds_empresa, ds_pasta, ds_banco, ds_banco_oledb,
     ds_banco_nfe, nr_maximo_usuario, cd_admin_segmento_empresa, ind_atividade,
     fg_utiliza_indexacao_cambial, fg_beneficiadora, fg_beneficiada, fg_controla_sessao,
@@ -338,10 +343,6 @@ BEGIN
     fn_xml(xml, '//dado_empresa_admin/@cd_empresa_modelo'),
     fn_xml(xml, '//dado_empresa_admin/@ds_implantador'), fn_xml(xml, '//dado_empresa_admin/@ds_usuario_inclusao'));
   SET v_cd = LAST_INSERT_ID();
-
-  IF v_modelo IS NOT NULL THEN
-    CALL pr_clona_banco(v_modelo, v_pasta);
-  END IF;
   SELECT v_cd AS cd_empresa_admin;
 END//
 

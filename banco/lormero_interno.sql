@@ -116,7 +116,7 @@ END//
 CREATE PROCEDURE pr_admin_exclui_previsoes(cd_fornecedor INT, inicio DATETIME, fim DATETIME)
 BEGIN
   DELETE FROM previsao WHERE previsao.cd_fornecedor = cd_fornecedor
-    AND dt_vencimento >= DATE(inicio) AND dt_vencimento <= fim;
+    AND dt_vencimento >= DATE_FORMAT(inicio, '%Y-%m-01') AND dt_vencimento <= fim;
 END//
 
 DELIMITER ;

@@ -161,6 +161,16 @@ namespace lormero.Tests
             e.Banco = pasta;
             Assert.Equal(codigo, e.Inserir(1));
             Assert.Equal(3, new clsEmpresa().PesquisarPerfil(codigo).Rows.Count);
+
+            // a pasta cujo banco já existe é recusada sem deixar a empresa cadastrada
+            Assert.ThrowsAny<Exception>(() => e.Inserir(1));
+            using (MySqlConnection cn = new MySqlConnection(Ambiente.Homologacao))
+            {
+                cn.Open();
+                MySqlCommand cmd = new MySqlCommand("SELECT COUNT(*) FROM empresa_admin WHERE ds_pasta = @pasta", cn);
+                cmd.Parameters.AddWithValue("@pasta", pasta);
+                Assert.Equal(1, Convert.ToInt32(cmd.ExecuteScalar()));
+            }
         }
     }
 }

@@ -41,7 +41,7 @@ namespace lormero.Tests
             string r = n.Get("padraoGeracaoPlanejamento.aspx");
             Assert.Contains(">Bruno Lima</option>", r);
             Dictionary<string, string> campos = new Dictionary<string, string> {
-                { "dtpEmissaoDePesq", "01/01/2027" }, { "dtpEmissaoAtePesq", "31/03/2027" }, { "cboFornecedor", "2" },
+                { "dtpEmissaoDePesq", "15/01/2027" }, { "dtpEmissaoAtePesq", "31/03/2027" }, { "cboFornecedor", "2" },
                 { "cboCentroCusto", "1" }, { "cboTipoDocumentoPesq", "1" }, { "txtValorBase", "1.500,00" },
                 { "txtValorAjudaCusto", "200,00" }, { "txtValorVR", "300,00" } };
             int antes = Previsoes(2);
@@ -58,7 +58,7 @@ namespace lormero.Tests
 
             n.PostBack("RadioButtonList1$3", "", new Dictionary<string, string> { { "RadioButtonList1", "4" } });
             r = n.Clicar("btnConfirmar", new Dictionary<string, string> {
-                { "dtpEmissaoDePesq", "01/01/2027" }, { "dtpEmissaoAtePesq", "31/03/2027" }, { "cboFornecedor", "2" } });
+                { "dtpEmissaoDePesq", "15/01/2027" }, { "dtpEmissaoAtePesq", "31/03/2027" }, { "cboFornecedor", "2" } });
             Assert.Equal(0, Previsoes(2));
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using MySqlConnector;
 using Xunit;
 
@@ -24,13 +25,28 @@ namespace lormero.Tests
             n.Clicar("btnIncluir");
             return n.Clicar("btnConfirmar", new Dictionary<string, string> {
                 { "txtNome", nome }, { "cboSegmentoEmpresa", "1" }, { "txtNumeroMaximoUsuario", "5" },
-                { "cboSegmentoEmpresaModelo", "1" }, { "txtImplantador", "implantador@empresa.example" } });
+                { "cboSegmentoEmpresaModelo", "1" }, { "txtImplantador", "implantador@empresa.example" }, { "cboEmpresa", "1" } });
         }
 
         private static string Pesquisar(Navegador n, string nome)
         {
             n.Get("padraoEmpresa.aspx");
             return n.Clicar("btnPesquisar", new Dictionary<string, string> { { "txtNomePesq", nome } });
+        }
+
+        /// <summary>Roda nos dois servidores, que seguem com os mesmos códigos; devolve o da produção.</summary>
+        private static object Consultar(string sql, object valor)
+        {
+            object retorno = null;
+            foreach (string conexao in new[] { Ambiente.Homologacao, Ambiente.Producao })
+                using (MySqlConnection cn = new MySqlConnection(conexao))
+                {
+                    cn.Open();
+                    MySqlCommand cmd = new MySqlCommand(sql, cn);
+                    cmd.Parameters.AddWithValue("@valor", valor);
+                    retorno = cmd.ExecuteScalar();
+                }
+            return retorno;
         }
 
         private static int Perfis(string ip, string banco)
@@ -55,6 +71,32 @@ namespace lormero.Tests
             Navegador n = Navegador.Logado();
             Assert.Contains("Empresa Modelo", Pesquisar(n, "Modelo"));
             Assert.DoesNotContain("Empresa Modelo", Pesquisar(n, "NenhumaAssim"));
+        }
+
+        [Fact]
+        public void Grade_PaginaEOrdenaPelaColuna()
+        {
+            string marca = Guid.NewGuid().ToString("N").Substring(0, 8);
+            for (int i = 0; i <= 10; i++)
+                Consultar("INSERT INTO empresa_admin (ds_empresa, ds_pasta) VALUES (CONCAT('Grade " + marca + " ', @valor), CONCAT('p" + marca + "', 10 - @valor))", i.ToString("00"));
+            try
+            {
+                Navegador n = Navegador.Logado();
+                string r = Pesquisar(n, marca);
+                Assert.Equal("00", Regex.Match(r, "<td>Grade " + marca + " (\\d\\d)</td>").Groups[1].Value);
+
+                r = n.PostBack(Regex.Match(r, "__doPostBack\\(&#39;(dtgDados[^&]*)&#39;,&#39;&#39;\\)\">&gt;<").Groups[1].Value);
+                Assert.Contains("<td>Grade " + marca + " 10</td>", r);
+                Assert.DoesNotContain("<td>Grade " + marca + " 00</td>", r);
+
+                r = n.PostBack(Regex.Match(r, "__doPostBack\\(&#39;(dtgDados[^&]*)&#39;,&#39;&#39;\\)\">Pasta<").Groups[1].Value);
+                Assert.Equal("10", Regex.Match(r, "<td>Grade " + marca + " (\\d\\d)</td>").Groups[1].Value);
+            }
+            finally
+            {
+                // sem banco, elas não podem ficar para as outras telas
+                Consultar("DELETE FROM empresa_admin WHERE ds_empresa LIKE @valor", "Grade " + marca + " %");
+            }
         }
 
         [Fact]
@@ -87,8 +129,10 @@ namespace lormero.Tests
             Pesquisar(n, marca);
             string r = n.Clicar(UsuariosTests.CampoDaLinha(n.Html, "Editavel " + marca, "btnEditar"));
             Assert.Contains("value=\"Editavel " + marca + "\"", r);
+            Assert.Contains("value=\"Editavel" + marca + "\"", r);
             r = n.Clicar("btnConfirmar", new Dictionary<string, string> { { "txtNome", "Editada " + marca } });
             Assert.Contains("Alteração efetuada com sucesso.", r);
+            Assert.Equal(1, Convert.ToInt32(Consultar("SELECT cd_empresa_admin_matriz FROM empresa_admin WHERE ds_empresa = @valor", "Editada " + marca)));
 
             Pesquisar(n, marca);
             Assert.Contains("Editada " + marca, n.Html);

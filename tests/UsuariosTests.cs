@@ -73,6 +73,18 @@ namespace lormero.Tests
             r = n.PostBack(Regex.Match(r, "__doPostBack\\(&#39;(dtgDados[^&]*)&#39;,&#39;&#39;\\)\">&gt;<").Groups[1].Value);
             Assert.DoesNotContain(">admin@empresa.example<", r);
             Assert.Contains("@empresa.example</td>", r);
+
+            // depois de ordenar decrescente, uma nova pesquisa pagina na ordem padrão (e-mail crescente)
+            n.PostBack(Regex.Match(r, "__doPostBack\\(&#39;(dtgDados[^&]*)&#39;,&#39;&#39;\\)\">E-mail").Groups[1].Value);
+            n.Clicar("btnPesquisar");
+            r = n.PostBack(Regex.Match(n.Html, "__doPostBack\\(&#39;(dtgDados[^&]*)&#39;,&#39;&#39;\\)\">&gt;<").Groups[1].Value);
+            List<string> emails = new List<string>();
+            foreach (Match m in Regex.Matches(r, "<td>([^<]*@empresa.example)</td>"))
+                emails.Add(m.Groups[1].Value.ToUpperInvariant());
+            Assert.True(emails.Count > 1);
+            List<string> ordenados = new List<string>(emails);
+            ordenados.Sort(StringComparer.Ordinal);
+            Assert.Equal(ordenados, emails);
         }
 
         [Fact]

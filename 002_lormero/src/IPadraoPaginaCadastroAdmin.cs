@@ -125,6 +125,7 @@ public class IPadraoPaginaCadastroAdmin : Ipadraopagina
     /// </summary>
     protected void btnPesquisar_Click(object sender, ImageClickEventArgs e)
     {
+        ViewState["SortExpression"] = string.Empty;
         Pesquisar(dtgDadosPadrao.PageSize, 1, string.Empty);
     }
     /// <summary>

@@ -230,7 +230,7 @@ public partial class padraoEmpresa : IPadraoPaginaCadastroAdmin
 
 
 
-        if (((ImageButton)e.CommandSource).CommandName.ToUpper() == "EDITAR")
+        if (e.CommandName.ToUpper() == "EDITAR")
         {
             // Column 0 of the grid row holds the company code. It is kept in the hidden field so
             // the later save updates that record.
@@ -261,7 +261,7 @@ public partial class padraoEmpresa : IPadraoPaginaCadastroAdmin
 
             this.ControlToFocus = this.txtNome;
         }
-        else if (((ImageButton)e.CommandSource).CommandName.ToUpper() == "EXCLUIR")
+        else if (e.CommandName.ToUpper() == "EXCLUIR")
         {
 
             try
@@ -304,6 +304,8 @@ public partial class padraoEmpresa : IPadraoPaginaCadastroAdmin
 
         this.hdnValue.Value = cls.CodigoEmpresaAdmin.ToString();
         txtNome.Value = cls.NomeEmpresa;
+        txtPasta.Value = cls.Pasta;
+        this.cboEmpresa.SelectedValue = cls.CodigoEmpresaAdminMatriz.ToString();
         this.cboSegmentoEmpresa.SelectedValue = cls.CodigoSegmentoEmpresa.ToString();
         txtNumeroMaximoUsuario.Value = cls.NumeroMaximoUsuario.ToString();
         this.rblAtividade.SelectedValue = cls.Atividade.ToString();

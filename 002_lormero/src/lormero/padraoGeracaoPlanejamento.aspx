@@ -48,15 +48,15 @@
             </tr>
             <tr>
                 <td><asp:Label ID="lblValorBase" runat="server" Text="Salário / valor base:" /></td>
-                <td><lormero:EditBox ID="txtValorBase" runat="server" Format="Currency" /></td>
+                <td><lormero:EditBox ID="txtValorBase" runat="server" Format="Currency" Decimals="2" /></td>
             </tr>
             <tr>
                 <td><asp:Label ID="lblValorAjudaCusto" runat="server" Text="Vale transporte / ajuda de custo:" /></td>
-                <td><lormero:EditBox ID="txtValorAjudaCusto" runat="server" Format="Currency" /></td>
+                <td><lormero:EditBox ID="txtValorAjudaCusto" runat="server" Format="Currency" Decimals="2" /></td>
             </tr>
             <tr>
                 <td><asp:Label ID="lblValorVR" runat="server" Text="Vale refeição:" /></td>
-                <td><lormero:EditBox ID="txtValorVR" runat="server" Format="Currency" /></td>
+                <td><lormero:EditBox ID="txtValorVR" runat="server" Format="Currency" Decimals="2" /></td>
             </tr>
             <tr>
                 <td><asp:Label ID="lblContaContabil" runat="server" Text="Conta contábil:" /></td>
