@@ -38,6 +38,15 @@ namespace lormero.Tests
             Assert.Contains(arquivo, System.Text.RegularExpressions.Regex.Match(r, "<input[^>]*id=\"txtlistaArquivo\"[^>]*>").Value);
             Assert.Equal("SELECT 1;", File.ReadAllText("/var/tmp/lormero/vss/producao/" + arquivo));
 
+            // origem e destino iguais são recusados, e o arquivo fica como está
+            campos["rbtlDestino"] = "2";
+            Assert.Contains("destino diferente da origem", n.PostBack("", "", new Dictionary<string, string>(campos) { { "BtnSeleciona", "Seleciona" } }));
+            r = n.Clicar("btnProcessar", new Dictionary<string, string>(campos) {
+                { "LeftListBoxValues", "" }, { "RightListBoxValues", arquivo + "|~|" + arquivo } });
+            Assert.Contains("destino diferente da origem", r);
+            Assert.Equal("SELECT 1;", File.ReadAllText("/var/tmp/lormero/vss/teste/" + arquivo));
+            campos["rbtlDestino"] = "3";
+
             campos["txtCodigoSolicitacao"] = "1";
             Assert.Contains("Nenhum arquivo encontrado", n.PostBack("", "", new Dictionary<string, string>(campos) { { "BtnSeleciona", "Seleciona" } }));
         }

@@ -63,6 +63,10 @@ namespace lormero.Tests
             Assert.Contains("value=\"Título " + codigo + "\"", r);
             Assert.Matches("<select[^>]*id=\"lic_rb\"[^>]*>\\s*<option value=.101.", r);
             Assert.Matches("checked=\"checked\"[^>]*/><label[^>]*>Empresa Modelo", r);
+            // o chamado que já é da mudança não volta à lista da esquerda
+            r = n.PostBack("", "", new Dictionary<string, string> { { "btnSeleciona", "Seleciona" } });
+            Assert.DoesNotMatch("value=.101.", Regex.Match(r, "id=\"lic_lb\".*?</select>", RegexOptions.Singleline).Value);
+            Assert.Matches("value=.101.", Regex.Match(r, "id=\"lic_rb\".*?</select>", RegexOptions.Singleline).Value);
             r = n.Clicar("btnConfirmar", new Dictionary<string, string> { { "txtTituloEmailClientes", "Alterado " + codigo } });
             Assert.Contains("Alteração efetuada com sucesso.", r);
             Assert.Contains("Alterado " + codigo, Pesquisar(n, codigo));
@@ -74,6 +78,27 @@ namespace lormero.Tests
             string r = Navegador.Logado().Get("padraoSolicitacaoMudanca.aspx");
             Assert.Contains("ScriptManager", r);
             Assert.DoesNotContain("new Sys.WebForms.Menu", r);
+        }
+
+        [Fact]
+        public void Grade_SegundaPagina()
+        {
+            int chamado = sorteio.Next(100000, 999999), codigo = sorteio.Next(1000000, 2000000000);
+            Ambiente.Requisicao();
+            for (int i = 0; i <= 10; i++)
+            {
+                lormero.Negocio.clsSolicitacaoMudanca s = new lormero.Negocio.clsSolicitacaoMudanca();
+                s.Codigo = codigo + i;
+                s.CodigoBug = chamado;
+                s.Empresas.Add(1);
+                s.Inserir(1);
+            }
+            Navegador n = Navegador.Logado();
+            n.Get("padraoSolicitacaoMudanca.aspx");
+            string r = n.Clicar("btnPesquisar", new Dictionary<string, string> { { "txtCodigoSolicitacaoPesq", chamado.ToString() } });
+            Assert.DoesNotContain("<td>" + (codigo + 10) + "</td>", r);
+            r = n.PostBack(Regex.Match(r, "__doPostBack\\(&#39;(dtgDadosPadrao[^&]*)&#39;,&#39;&#39;\\)\">&gt;<").Groups[1].Value);
+            Assert.Contains("<td>" + (codigo + 10) + "</td>", r);
         }
 
         [Fact]
@@ -100,6 +125,25 @@ namespace lormero.Tests
             r = n.Clicar("btnExcluirArquivo");
             Assert.DoesNotContain(">" + nome + "</a>", r);
             Assert.Empty(Directory.GetFiles("/var/tmp/lormero/arquivos/script", "*_" + nome));
+        }
+
+        [Fact]
+        public void Arquivo_IncluidoBaixaDepoisERemove()
+        {
+            int codigo = sorteio.Next(100000, 999999);
+            string nome = "script_" + codigo + ".sql";
+            byte[] conteudo = Encoding.UTF8.GetBytes("DELETE FROM tabela WHERE campo = 2;");
+            Navegador n = NovaSolicitacao(codigo);
+            n.Enviar("btnEditarArquivo", "FileArquivo", nome, conteudo);
+            n.Clicar("btnConfirmar");
+
+            Pesquisar(n, codigo);
+            string r = n.Clicar(UsuariosTests.CampoDaLinha(n.Html, codigo.ToString(), "btnEditar"));
+            Assert.Contains(">" + nome + "</a>", r);
+            r = n.PostBack("lbtnArquivo");
+            Assert.Equal(conteudo, n.Baixar(WebUtility.HtmlDecode(Regex.Match(r, "window.open\\('/([^']*)'").Groups[1].Value)));
+            n.Clicar("btnExcluirArquivo");
+            Assert.False(File.Exists("/var/tmp/lormero/arquivos/script/" + codigo + "_" + nome));
         }
     }
 }

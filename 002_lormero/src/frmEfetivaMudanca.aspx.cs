@@ -24,6 +24,15 @@ public partial class padraoEfetivaMudanca :  IPadraoPaginaCadastroAdmin
     }
     #endregion
 
+    // Com a mesma pasta de origem e de destino, cada arquivo seria copiado sobre ele mesmo.
+    private bool MesmoAmbiente()
+    {
+        if (rbtlOrigem.SelectedValue != rbtlDestino.SelectedValue)
+            return false;
+        this.litEdita.Text = "Favor informar um destino diferente da origem.";
+        return true;
+    }
+
     protected void BtnSeleciona_Click(object sender, EventArgs e)
     {
         this.litEdita.Text = "";
@@ -33,6 +42,8 @@ public partial class padraoEfetivaMudanca :  IPadraoPaginaCadastroAdmin
             this.litEdita.Text = "Favor informar a solicitação, a origem e o destino.";
             return;
         }
+        if (MesmoAmbiente())
+            return;
 
         try
         {
@@ -55,6 +66,8 @@ public partial class padraoEfetivaMudanca :  IPadraoPaginaCadastroAdmin
     {
         this.litEdita.Text = "";
         this.txtlistaArquivo.Text = "";
+        if (MesmoAmbiente())
+            return;
         try
         {
             // Cada arquivo levado para a direita é copiado da pasta de origem para a de destino.

@@ -376,6 +376,9 @@ namespace lormero.Paginas
                 dlbChamados.DataSourceLeft = cls.PesquisarChamados(CodigoStatus, nCodigoEmpresa);
                 dlbChamados.DataSourceRight = null;
                 dlbChamados.DataBind();
+                // Tickets already in the right box are not offered again.
+                foreach (ListItem item in dlbChamados.RightBoxItems)
+                    dlbChamados.LeftBoxItems.Remove(dlbChamados.LeftBoxItems.FindByValue(item.Value));
 
             }
             catch (Exception ex)
@@ -478,6 +481,14 @@ namespace lormero.Paginas
                 try
                 {
                     clsSolicitacaoMudanca.Inserir(CodigoUsuarioLogado);
+
+                    // The script saved under the session prefix takes the request's code, the
+                    // prefix that editing, download and removal read.
+                    if (lbtnArquivo.Text != "")
+                    {
+                        string caminho = new System.Configuration.AppSettingsReader().GetValue("lormero.caminho.fisico", typeof(string)).ToString() + @"\script\";
+                        System.IO.File.Move(CaminhoNaPasta(caminho, Session.SessionID + "_" + lbtnArquivo.Text), CaminhoNaPasta(caminho, clsSolicitacaoMudanca.Codigo + "_" + lbtnArquivo.Text));
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -578,8 +589,8 @@ namespace lormero.Paginas
         }
 
         /// <summary>
-        /// Rows are always requested 1000 per page; pageSize reaches only base.Pesquisar. Every
-        /// search combo must hold integer text for Convert.ToInt32.
+        /// Rows are requested pageSize per page, as the grid pages them. Every search combo must
+        /// hold integer text for Convert.ToInt32.
         /// </summary>
         protected override void Pesquisar(int pageSize, int pageNumber, string strSortExpression)
         {
@@ -590,7 +601,7 @@ namespace lormero.Paginas
                 lormero.Negocio.clsSolicitacaoMudanca banco = new lormero.Negocio.clsSolicitacaoMudanca();
 
 
-                dsConsulta = banco.PesquisarSolicitacao(this.txtCodigoMudancaPesq.Value, txtCodigoSolicitacaoPesq.Value, txtEmpresaPesq.Text, Convert.ToInt32(cboSegmentoPesq.SelectedValue), Convert.ToInt32(cboStatusPesq0.SelectedValue), Convert.ToInt32(cboAprovadorPesq.SelectedValue), Convert.ToInt32(cboResponsavelPesq.SelectedValue), 1000, pageNumber, strSortExpression);
+                dsConsulta = banco.PesquisarSolicitacao(this.txtCodigoMudancaPesq.Value, txtCodigoSolicitacaoPesq.Value, txtEmpresaPesq.Text, Convert.ToInt32(cboSegmentoPesq.SelectedValue), Convert.ToInt32(cboStatusPesq0.SelectedValue), Convert.ToInt32(cboAprovadorPesq.SelectedValue), Convert.ToInt32(cboResponsavelPesq.SelectedValue), pageSize, pageNumber, strSortExpression);
                 base.Pesquisar(pageSize, pageNumber, strSortExpression);
 
                 // Focus returns to the first search box only after a successful search.
