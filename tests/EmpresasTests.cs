@@ -85,11 +85,11 @@ namespace lormero.Tests
                 string r = Pesquisar(n, marca);
                 Assert.Equal("00", Regex.Match(r, "<td>Grade " + marca + " (\\d\\d)</td>").Groups[1].Value);
 
-                r = n.PostBack(Regex.Match(r, "__doPostBack\\(&#39;(dtgDados[^&]*)&#39;,&#39;&#39;\\)\">&gt;<").Groups[1].Value);
+                r = n.ClicarNoGrid("&gt;<");
                 Assert.Contains("<td>Grade " + marca + " 10</td>", r);
                 Assert.DoesNotContain("<td>Grade " + marca + " 00</td>", r);
 
-                r = n.PostBack(Regex.Match(r, "__doPostBack\\(&#39;(dtgDados[^&]*)&#39;,&#39;&#39;\\)\">Pasta<").Groups[1].Value);
+                r = n.ClicarNoGrid("Pasta<");
                 Assert.Equal("10", Regex.Match(r, "<td>Grade " + marca + " (\\d\\d)</td>").Groups[1].Value);
             }
             finally

@@ -97,7 +97,7 @@ namespace lormero.Tests
             n.Get("padraoSolicitacaoMudanca.aspx");
             string r = n.Clicar("btnPesquisar", new Dictionary<string, string> { { "txtCodigoSolicitacaoPesq", chamado.ToString() } });
             Assert.DoesNotContain("<td>" + (codigo + 10) + "</td>", r);
-            r = n.PostBack(Regex.Match(r, "__doPostBack\\(&#39;(dtgDadosPadrao[^&]*)&#39;,&#39;&#39;\\)\">&gt;<").Groups[1].Value);
+            r = n.ClicarNoGrid("&gt;<");
             Assert.Contains("<td>" + (codigo + 10) + "</td>", r);
         }
 

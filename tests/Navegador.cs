@@ -68,6 +68,12 @@ namespace lormero.Tests
             return Postar(valores);
         }
 
+        /// <summary>Clica no link do grid seguido do texto dado (cabeçalho de coluna, "&gt;" do paginador).</summary>
+        public string ClicarNoGrid(string texto)
+        {
+            return PostBack(Regex.Match(Html, "__doPostBack\\(&#39;(dtgDados[^&]*)&#39;,&#39;&#39;\\)\">" + texto).Groups[1].Value);
+        }
+
         /// <summary>Envia o formulário com um arquivo no campo de upload dado.</summary>
         public string Enviar(string botao, string campoArquivo, string nomeArquivo, byte[] conteudo, Dictionary<string, string> campos = null)
         {

@@ -68,16 +68,16 @@ namespace lormero.Tests
             for (int i = 0; i < 11; i++)
                 SiteTests.NovoUsuario("zz" + i);
             n.Clicar("btnPesquisar", new Dictionary<string, string> { { "txtemailPesq", "empresa.example" }, { "cbdEmpresaPesq", "-2147483648" } });
-            r = n.PostBack(Regex.Match(n.Html, "__doPostBack\\(&#39;(dtgDados[^&]*)&#39;,&#39;&#39;\\)\">E-mail").Groups[1].Value);
+            r = n.ClicarNoGrid("E-mail");
             Assert.Matches("^<td>admin@empresa.example</td>", Regex.Match(r, "<td>[^<]*@empresa.example</td>").Value);
-            r = n.PostBack(Regex.Match(r, "__doPostBack\\(&#39;(dtgDados[^&]*)&#39;,&#39;&#39;\\)\">&gt;<").Groups[1].Value);
+            r = n.ClicarNoGrid("&gt;<");
             Assert.DoesNotContain(">admin@empresa.example<", r);
             Assert.Contains("@empresa.example</td>", r);
 
             // depois de ordenar decrescente, uma nova pesquisa pagina na ordem padrão (e-mail crescente)
-            n.PostBack(Regex.Match(r, "__doPostBack\\(&#39;(dtgDados[^&]*)&#39;,&#39;&#39;\\)\">E-mail").Groups[1].Value);
+            n.ClicarNoGrid("E-mail");
             n.Clicar("btnPesquisar");
-            r = n.PostBack(Regex.Match(n.Html, "__doPostBack\\(&#39;(dtgDados[^&]*)&#39;,&#39;&#39;\\)\">&gt;<").Groups[1].Value);
+            r = n.ClicarNoGrid("&gt;<");
             List<string> emails = new List<string>();
             foreach (Match m in Regex.Matches(r, "<td>([^<]*@empresa.example)</td>"))
                 emails.Add(m.Groups[1].Value.ToUpperInvariant());

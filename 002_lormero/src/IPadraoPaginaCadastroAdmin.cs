@@ -125,6 +125,7 @@ public class IPadraoPaginaCadastroAdmin : Ipadraopagina
     /// </summary>
     protected void btnPesquisar_Click(object sender, ImageClickEventArgs e)
     {
+        // Cleared directly: the v_strSortExpression setter toggles instead of storing an empty sort.
         ViewState["SortExpression"] = string.Empty;
         Pesquisar(dtgDadosPadrao.PageSize, 1, string.Empty);
     }
