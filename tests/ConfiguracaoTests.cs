@@ -71,6 +71,13 @@ namespace lormero.Tests
 
             string r = n.Clicar("btnConfirmar", new Dictionary<string, string> { { "RadioButtonList1", "1" }, { "cboEmpresa", "1" } });
             Assert.Contains("id=\"lBtnEntrada\"", r);
+            // outro usuário gera, ao mesmo tempo, um mailling sem ninguém; cada um baixa o seu
+            Navegador outro = Navegador.Logado();
+            outro.Get("padraoGeracaoMailling.aspx");
+            outro.Clicar("btnConfirmar", new Dictionary<string, string> {
+                { "RadioButtonList1", "3" }, { "dtpEmissaoDePesq", "01/01/2000" }, { "dtpEmissaoAtePesq", "02/01/2000" } });
+            outro.PostBack("lBtnEntrada");
+            Assert.Equal("nome;email", outro.Html.Trim());
             n.PostBack("lBtnEntrada");
             string[] linhas = n.Html.Replace("\r", "").TrimEnd().Split('\n');
             Assert.Equal("nome;email", linhas[0]);

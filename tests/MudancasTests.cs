@@ -50,7 +50,8 @@ namespace lormero.Tests
         {
             int codigo = sorteio.Next(100000, 999999);
             Navegador n = NovaSolicitacao(codigo);
-            n.Clicar("btnConfirmar");
+            Assert.Contains("Informe o código da mudança.", n.Clicar("btnConfirmar", new Dictionary<string, string> { { "txtIdMudanca", "" } }));
+            n.Clicar("btnConfirmar", new Dictionary<string, string> { { "txtIdMudanca", codigo.ToString() } });
             Assert.Equal("", Regex.Match(n.Html, "id=\"litEdita\"[^>]*>([^<]*)<").Groups[1].Value);
 
             string r = Pesquisar(n, codigo);

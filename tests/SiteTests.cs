@@ -62,7 +62,11 @@ namespace lormero.Tests
             Navegador n = new Navegador();
             n.Entrar("ninguem@empresa.example", "x");
             foreach (string tela in new[] { "Home.aspx", "padraoUsuario.aspx" })
-                Assert.Contains("window.open('Default.aspx?ErrorNumber=1'", n.Get(tela));
+            {
+                // o servidor manda para o login sem montar a tela
+                Assert.DoesNotContain("btnPesquisar", n.Get(tela));
+                Assert.EndsWith("Default.aspx?ErrorNumber=1", n.Url);
+            }
         }
 
         [Fact]

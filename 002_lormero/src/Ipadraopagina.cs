@@ -376,16 +376,16 @@ public class Ipadraopagina	: System.Web.UI.Page
         protected override void OnInit(EventArgs e)
 		{
 			// Context is null when the page is built outside a request, so the session check is
-			// skipped there. With a live Context, base.OnInit is not called on either branch.
+			// skipped there.
 			if (this.Context == null)
 				base.OnInit (e);			
 			else
 			{
-				// The redirect is a client script, not Response.Redirect, so the rest of the page
-				// lifecycle still runs on the server after a failed check; only the browser
-				// navigates away.
+				// Response.Redirect ends the request here, so a failed check neither runs the
+				// postback nor renders the page, with or without JavaScript in the browser.
 				if(!ValidarSessao())
-					Redirect(this.Page, "Default.aspx?ErrorNumber=1");
+					Response.Redirect("Default.aspx?ErrorNumber=1");
+				base.OnInit (e);
 			}
 
 		}

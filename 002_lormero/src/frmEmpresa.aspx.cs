@@ -101,8 +101,8 @@ public partial class padraoEmpresa : IPadraoPaginaCadastroAdmin
                 // The controls are unloaded again with Producao false so that the same object
                 // points at the homologação server IP before the second insert.
                 DescarregarControles(cls, false);
-                // If this throws, the production company already exists and no notification is
-                // sent, leaving the two environments out of step.
+                // If this throws, the production company already exists: the flow goes on, so the
+                // list entry is made and the divergence e-mail below reports the missing copy.
                 retornoHomologacao = cls.InserirHomologacao(this.CodigoUsuarioLogado);
 
             }
@@ -110,7 +110,6 @@ public partial class padraoEmpresa : IPadraoPaginaCadastroAdmin
             {
                 ex = exc;
                 this.litEdita.Text = ex.Message;
-                return;
             }
 
           
@@ -247,9 +246,7 @@ public partial class padraoEmpresa : IPadraoPaginaCadastroAdmin
 
             try
             {
-                // Convert.ToInt16 throws OverflowException for codes above 32767. That exception
-                // is caught here and its message shown.
-                cls.Carregar(Convert.ToInt16(this.hdnValue.Value));
+                cls.Carregar(Convert.ToInt32(this.hdnValue.Value));
             }
             catch (Exception ex)
             {
@@ -459,8 +456,8 @@ public partial class padraoEmpresa : IPadraoPaginaCadastroAdmin
         var siteUrl = "http://portal.empresa.example:3030/";
 
         ClientContext context = new ClientContext(siteUrl);
-        context.Credentials = new NetworkCredential("administrator",
-                                            "<password>", "LORMERO");
+        context.Credentials = new NetworkCredential(_appConfig.GetValue("UsuarioSharepointContratos", typeof(string)).ToString(),
+                                            _appConfig.GetValue("SenhaUsuarioSharepointContratos", typeof(string)).ToString(), "LORMERO");
 
         List CurrentList = context.Web.Lists.GetByTitle("Contratos");
 
@@ -476,7 +473,7 @@ public partial class padraoEmpresa : IPadraoPaginaCadastroAdmin
 
         CamlQuery camlQuery = new CamlQuery();
         camlQuery.ViewXml = "<View/>";
-        Microsoft.SharePoint.Client.ListItemCollection listItems = CurrentList.GetItems(oCamlQuery);
+        Microsoft.SharePoint.Client.ListItemCollection listItems = CurrentList.GetItems(camlQuery);
 
         context.Load(listItems);
         context.ExecuteQuery();

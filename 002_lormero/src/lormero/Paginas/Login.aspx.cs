@@ -204,9 +204,7 @@ namespace lormero.Paginas
 						}
 						else if (Convert.ToInt16(dsLOGIN.Tables[0].Rows[0]["cd_retorno"]) == 0)
 						{							
-							// Convert.ToInt16 overflows for cd_usuario_admin above 32767, which
-							// ends in the catch and no login.
-							Session[C_USUARIO_LOGADO] = Convert.ToInt16(dsLOGIN.Tables[0].Rows[0]["cd_usuario_admin"]);
+							Session[C_USUARIO_LOGADO] = Convert.ToInt32(dsLOGIN.Tables[0].Rows[0]["cd_usuario_admin"]);
 							Session[C_USUARIO_LOGADO_LOGIN] = txtUsuario.Text;
 
 							string strData = dsLOGIN.Tables[0].Rows[0]["cd_usuario_admin"].ToString() + "|" + txtUsuario.Text;
@@ -253,7 +251,7 @@ namespace lormero.Paginas
 		private void btnEsqueciSenha_Click(object sender, System.Web.UI.ImageClickEventArgs e)
 		{
 			// Server.Transfer keeps the browser URL on the login page while the reset page runs.
-			Server.Transfer("padraoEsqueciSenha.aspx?usuario=" + txtUsuario.Text);
+			Server.Transfer("padraoEsqueciSenha.aspx?usuario=" + Server.UrlEncode(txtUsuario.Text));
 		}
 		#endregion
 		#endregion

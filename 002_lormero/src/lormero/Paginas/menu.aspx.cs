@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Web;
+using System.Web.Security;
 using System.Web.SessionState;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -19,8 +20,9 @@ namespace lormero.Paginas
 
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
-            // Throws NullReferenceException when the session holds no login, for example after the
-            // session expires.
+            // A session without the login (expired, or before login) goes back to the login page.
+            if (Session[C_USUARIO_LOGADO_LOGIN] == null)
+                Response.Redirect(FormsAuthentication.LoginUrl + "?ErrorNumber=1");
             lblUsuarioLogado.Text = Session[C_USUARIO_LOGADO_LOGIN].ToString();
             string menu="";
             // Reset first so each load rebuilds the menu instead of appending to script left from

@@ -13,8 +13,9 @@ namespace lormero.Paginas
                 // GetFullPath resolves ".." segments first so the containment check compares the
                 // real target path.
                 string sCaminhoArquivo = System.IO.Path.GetFullPath(sCaminhoBase + Request.QueryString["complemento"] + Request.QueryString["arquivo"]);
-                // Paths resolving outside the base folder return with no file and no message.
-                if (!EstaDentroDaPasta(sCaminhoBase, sCaminhoArquivo))
+                // Paths resolving outside the base folder, or to no file, return with no file and no
+                // message.
+                if (!EstaDentroDaPasta(sCaminhoBase, sCaminhoArquivo) || !System.IO.File.Exists(sCaminhoArquivo))
                 {
                     return;
                 }
@@ -22,7 +23,6 @@ namespace lormero.Paginas
                 System.IO.FileInfo file = new System.IO.FileInfo(sCaminhoArquivo);
                 
                 Response.Clear();
-                Response.AddHeader("Content-Length", file.Length.ToString());
                 Response.AddHeader("Content-Disposition", "attachment;filename=" + Request.QueryString["arquivo"]);
                 Response.AddHeader("Content-Length", file.Length.ToString());
                 Response.ContentType = "application/octet-stream";

@@ -155,16 +155,15 @@ namespace lormero.Paginas
                         System.IO.Directory.CreateDirectory(sCaminhoFisico + @"\saida");
                     }
 
-                    // Every run writes the same fixed file, so concurrent users overwrite each
-                    // other's export.
-                    if (System.IO.File.Exists(sCaminhoFisico + @"\saida\mailling.csv"))
+                    // Each session writes its own file, so concurrent users keep their own export.
+                    if (System.IO.File.Exists(sCaminhoFisico + @"\saida\" + Session.SessionID + "_mailling.csv"))
                     {
-                        System.IO.File.Delete(sCaminhoFisico + @"\saida\mailling.csv");
+                        System.IO.File.Delete(sCaminhoFisico + @"\saida\" + Session.SessionID + "_mailling.csv");
                     }
 
                     Boolean bGeraCabecalho = true;
 
-                    using (StreamWriter file = new StreamWriter(sCaminhoFisico + @"\saida\mailling.csv"))
+                    using (StreamWriter file = new StreamWriter(sCaminhoFisico + @"\saida\" + Session.SessionID + "_mailling.csv"))
                     {
                         // The flag is always true on entry, so the header is always written
                         // exactly once.
@@ -227,11 +226,9 @@ namespace lormero.Paginas
 			// Must build the same path as the export above or the download misses the file.
 			string sCaminhoFisico = sAsr.GetValue("lormero.caminho.fisico", typeof(string)).ToString() + "\\saida\\";
 
-			FileInfo file = new FileInfo(sCaminhoFisico + "mailling.csv"); 
+			FileInfo file = new FileInfo(sCaminhoFisico + Session.SessionID + "_mailling.csv"); 
 
 			Response.Clear(); 
-			// The same Content-Length header is added again two lines below.
-			Response.AddHeader("Content-Length", file.Length.ToString()); 
 			Response.AddHeader("Content-Disposition", "attachment;filename=mailling.csv");
 			Response.AddHeader("Content-Length", file.Length.ToString()); 
 			Response.ContentType = "application/octet-stream"; 

@@ -36,9 +36,7 @@ namespace lormero.Paginas
             {
                 FormsAuthentication.SignOut();
 
-                // Request.Url is appended unencoded, so its own query string becomes part of this
-                // one.
-                Response.Redirect(FormsAuthentication.LoginUrl + "?ErrorNumber=1&ReturnUrl=" + Request.Url);
+                Response.Redirect(FormsAuthentication.LoginUrl + "?ErrorNumber=1&ReturnUrl=" + Server.UrlEncode(Request.Url.ToString()));
             }
 
             // The menu is rebuilt on every load, so items are cleared first to avoid duplicates

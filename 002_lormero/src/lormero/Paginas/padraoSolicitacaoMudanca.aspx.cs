@@ -440,6 +440,15 @@ namespace lormero.Paginas
             if (this.Page.IsValid == false)
                 return;
 
+            // The EditBoxes join the page's validators only when they render, after this handler,
+            // so the required code that descarregarcontroles converts is checked here.
+            txtIdMudanca.Validate();
+            if (!txtIdMudanca.IsValid)
+            {
+                this.litEdita.Text = txtIdMudanca.ErrorMessage;
+                return;
+            }
+
             this.litEdita.Text = "";
 
             lormero.Negocio.clsSolicitacaoMudanca clsSolicitacaoMudanca = new lormero.Negocio.clsSolicitacaoMudanca();
