@@ -155,12 +155,15 @@ namespace lormero.Tests
             Assert.Equal(3, perfis.Rows.Count);
             Assert.Contains(perfis.Select(), r => r["ds_perfil"].ToString() == "Administrador");
 
-            // como a página, cria também na homologação, e os dois servidores seguem com os mesmos códigos
+            // como a página, cria também na homologação com o mesmo objeto, e os dois servidores seguem com os mesmos códigos
             System.Web.HttpContext.Current.Session["v_connectionstring"] = clsBase.Encrypt(Ambiente.Homologacao, "CHAVE_SECRETA", true);
             e.IPPRoducao = "127.0.0.2";
-            e.Banco = pasta;
             Assert.Equal(codigo, e.Inserir(1));
             Assert.Equal(3, new clsEmpresa().PesquisarPerfil(codigo).Rows.Count);
+            clsEmpresa homologacao = new clsEmpresa();
+            homologacao.Carregar(codigo);
+            Assert.Equal("SERVER=127.0.0.2;DATABASE=" + pasta + ";Persist Security Info=false;USER ID=user_bd;PWD=SENHA_BANCO",
+                clsBase.Decrypt(homologacao.Banco, "CHAVE_SECRETA", true));
 
             // a pasta cujo banco já existe é recusada sem deixar a empresa cadastrada
             Assert.ThrowsAny<Exception>(() => e.Inserir(1));

@@ -261,9 +261,9 @@ namespace lormero.Negocio
             this.v_ds_banco_oledb = "Provider=SQLOLEDB;Data Source=IPSERVIDOR;Initial Catalog=NOVOBANCO;Persist Security Info=true;USER ID=user_bd;PWD=SENHA_BANCO";
                         this.v_ds_banco_oledb = this.v_ds_banco_oledb.Replace("NOVOBANCO", this.v_ds_banco).Replace("IPSERVIDOR", v_ds_IPPRODUCAO);
 
-            this.v_ds_banco = "SERVER=IPSERVIDOR;DATABASE=NOVOBANCO;Persist Security Info=false;USER ID=user_bd;PWD=SENHA_BANCO".Replace("NOVOBANCO", this.v_ds_banco).Replace("IPSERVIDOR", v_ds_IPPRODUCAO);
+            string v_ds_conexao_banco = "SERVER=IPSERVIDOR;DATABASE=NOVOBANCO;Persist Security Info=false;USER ID=user_bd;PWD=SENHA_BANCO".Replace("NOVOBANCO", this.v_ds_banco).Replace("IPSERVIDOR", v_ds_IPPRODUCAO);
 
-            clsUtil.EscreverAtributo(writer, "ds_banco", Encrypt(v_ds_banco, "CHAVE_SECRETA", true));
+            clsUtil.EscreverAtributo(writer, "ds_banco", Encrypt(v_ds_conexao_banco, "CHAVE_SECRETA", true));
             clsUtil.EscreverAtributo(writer, "ds_banco_oledb", Encrypt(v_ds_banco_oledb, "CHAVE_SECRETA", true));
             clsUtil.EscreverAtributo(writer, "ds_banco_nfe", this.v_ds_banco_nfe);
             clsUtil.EscreverAtributo(writer, "ds_implantador", v_ds_implantador);

@@ -410,15 +410,23 @@ namespace lormero.Negocio
             v_cd_usuario_admin_responsavel = ds.Tables[0].Rows[0]["cd_usuario_admin_responsavel"] == Convert.DBNull ? Int32.MinValue : Convert.ToInt32(ds.Tables[0].Rows[0]["cd_usuario_admin_responsavel"]);
             v_cd_usuario_admin_aprovador = ds.Tables[0].Rows[0]["cd_usuario_admin_aprovador"] == Convert.DBNull ? Int32.MinValue : Convert.ToInt32(ds.Tables[0].Rows[0]["cd_usuario_admin_aprovador"]);
 
-            // An empty result leaves the previous table in place. Loading a second request on the
-            // same instance can keep the first one's tickets or companies.
+            // An empty result gives an empty table, so a request loaded second on the same
+            // instance does not keep the first one's tickets or companies.
             if (ds.Tables[1].Rows.Count > 0)
             {
                 v_chamados = ds.Tables[1];
             }
+            else
+            {
+                v_chamados = new DataTable();
+            }
             if (ds.Tables[2].Rows.Count > 0)
             {
                 v_empresas = ds.Tables[2];
+            }
+            else
+            {
+                v_empresas = new DataTable();
             }
             ds.Dispose();
         }

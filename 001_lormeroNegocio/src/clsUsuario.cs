@@ -636,7 +636,7 @@ namespace lormero.Negocio
                 Posicao = CaraPraBaixo.IndexOf(".", 0);
                 if (Posicao > 0)
                 {
-                    CaraPraBaixo = CaraPraBaixo.Substring(0, Posicao - 1);
+                    CaraPraBaixo = CaraPraBaixo.Substring(0, Posicao);
                 }
             }
             if (EstudadosOuDesempregados.Length > 4)
@@ -651,13 +651,12 @@ namespace lormero.Negocio
                     (CaraPraBaixo.Length - 2);
             }
             string Nrandom = "";
-            byte[] bytAleatorio = new byte[1];
+            byte[] bytAleatorio = new byte[4];
             using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
             {
                 rng.GetBytes(bytAleatorio);
             }
-            Nrandom = DateTime.Now.DayOfYear.ToString() +
-                (bytAleatorio[0] % 100).ToString("00");
+            Nrandom = (BitConverter.ToUInt32(bytAleatorio, 0) % 1000000).ToString("000000");
             Nrandom = CaraPraBaixo + Nrandom + EstudadosOuDesempregados;
             if (Nrandom.Length > 10)
             {

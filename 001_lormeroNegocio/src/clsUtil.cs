@@ -94,7 +94,7 @@ namespace lormero.Negocio
                     objData = (DateTime)valor;
                     if (objData != DateTime.MinValue)
                     {
-                        writer.WriteAttributeString(nomeAtributo, objData.ToString("yyyy-MM-ddTHH:mm:ss"));
+                        writer.WriteAttributeString(nomeAtributo, objData.ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture));
                     }
                     break;
 
@@ -149,10 +149,12 @@ namespace lormero.Negocio
                 //Em caso de exceção, grava no log de eventos
                 try
                 {
-                    EventLog evento = new EventLog();
-                    evento.Source = "Util.GravaLogErro";
-                    evento.WriteEntry(@"Erro na gravação do log de erros no banco de dados" + "\n" + e.Message);
-                    evento.Close();
+                    using (EventLog evento = new EventLog())
+                    {
+                        evento.Source = "Util.GravaLogErro";
+                        evento.WriteEntry(@"Erro na gravação do log de erros no banco de dados" + "\n" + e.Message);
+                        evento.Close();
+                    }
                 }
                 catch (Exception ex)
                 {
