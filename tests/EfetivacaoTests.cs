@@ -34,7 +34,7 @@ namespace lormero.Tests
             Assert.Contains(">" + arquivo + "</option>", r);
 
             r = n.Clicar("btnProcessar", new Dictionary<string, string> {
-                { "LeftListBoxValues", "" }, { "RightListBoxValues", arquivo + "|~|" + arquivo } });
+                { "dlbEfitivacao_LeftListBoxValues", "" }, { "dlbEfitivacao_RightListBoxValues", arquivo + "|~|" + arquivo } });
             Assert.Contains(arquivo, System.Text.RegularExpressions.Regex.Match(r, "<input[^>]*id=\"txtlistaArquivo\"[^>]*>").Value);
             Assert.Equal("SELECT 1;", File.ReadAllText("/var/tmp/lormero/vss/producao/" + arquivo));
 
@@ -42,7 +42,7 @@ namespace lormero.Tests
             campos["rbtlDestino"] = "2";
             Assert.Contains("destino diferente da origem", n.PostBack("", "", new Dictionary<string, string>(campos) { { "BtnSeleciona", "Seleciona" } }));
             r = n.Clicar("btnProcessar", new Dictionary<string, string>(campos) {
-                { "LeftListBoxValues", "" }, { "RightListBoxValues", arquivo + "|~|" + arquivo } });
+                { "dlbEfitivacao_LeftListBoxValues", "" }, { "dlbEfitivacao_RightListBoxValues", arquivo + "|~|" + arquivo } });
             Assert.Contains("destino diferente da origem", r);
             Assert.Equal("SELECT 1;", File.ReadAllText("/var/tmp/lormero/vss/teste/" + arquivo));
             campos["rbtlDestino"] = "3";

@@ -30,8 +30,8 @@ namespace lormero.Tests
             Assert.Contains("101 - Erro ao emitir nota fiscal", r);
             Assert.DoesNotContain("102 - Relatório", r);
             // o usuário passa o chamado 101 para a direita
-            campos["LeftListBoxValues"] = "103 - Novo campo no cadastro de clientes|~|103";
-            campos["RightListBoxValues"] = "101 - Erro ao emitir nota fiscal|~|101";
+            campos["dlbChamados_LeftListBoxValues"] = "103 - Novo campo no cadastro de clientes|~|103";
+            campos["dlbChamados_RightListBoxValues"] = "101 - Erro ao emitir nota fiscal|~|101";
             n.PostBack("cboSegmento", "", new Dictionary<string, string>(campos) { { "cboSegmento", "1" } });
             Assert.Contains("Empresa Modelo", n.Html);
             if (comEmpresas)
@@ -51,7 +51,8 @@ namespace lormero.Tests
             int codigo = sorteio.Next(100000, 999999);
             Navegador n = NovaSolicitacao(codigo);
             Assert.Contains("Informe o código da mudança.", n.Clicar("btnConfirmar", new Dictionary<string, string> { { "txtIdMudanca", "" } }));
-            n.Clicar("btnConfirmar", new Dictionary<string, string> { { "txtIdMudanca", codigo.ToString() } });
+            // o código chega como o navegador o deixa depois do onblur do EditBox, com separador de milhar
+            n.Clicar("btnConfirmar", new Dictionary<string, string> { { "txtIdMudanca", codigo.ToString("#,0", new System.Globalization.CultureInfo("pt-BR")) } });
             Assert.Equal("", Regex.Match(n.Html, "id=\"litEdita\"[^>]*>([^<]*)<").Groups[1].Value);
 
             string r = Pesquisar(n, codigo);
@@ -62,12 +63,12 @@ namespace lormero.Tests
             Pesquisar(n, codigo);
             r = n.Clicar(UsuariosTests.CampoDaLinha(n.Html, codigo.ToString(), "btnEditar"));
             Assert.Contains("value=\"Título " + codigo + "\"", r);
-            Assert.Matches("<select[^>]*id=\"lic_rb\"[^>]*>\\s*<option value=.101.", r);
+            Assert.Matches("<select[^>]*id=\"dlbChamados_rb\"[^>]*>\\s*<option value=.101.", r);
             Assert.Matches("checked=\"checked\"[^>]*/><label[^>]*>Empresa Modelo", r);
             // o chamado que já é da mudança não volta à lista da esquerda
             r = n.PostBack("", "", new Dictionary<string, string> { { "btnSeleciona", "Seleciona" } });
-            Assert.DoesNotMatch("value=.101.", Regex.Match(r, "id=\"lic_lb\".*?</select>", RegexOptions.Singleline).Value);
-            Assert.Matches("value=.101.", Regex.Match(r, "id=\"lic_rb\".*?</select>", RegexOptions.Singleline).Value);
+            Assert.DoesNotMatch("value=.101.", Regex.Match(r, "id=\"dlbChamados_lb\".*?</select>", RegexOptions.Singleline).Value);
+            Assert.Matches("value=.101.", Regex.Match(r, "id=\"dlbChamados_rb\".*?</select>", RegexOptions.Singleline).Value);
             r = n.Clicar("btnConfirmar", new Dictionary<string, string> { { "txtTituloEmailClientes", "Alterado " + codigo } });
             Assert.Contains("Alteração efetuada com sucesso.", r);
             Assert.Contains("Alterado " + codigo, Pesquisar(n, codigo));

@@ -132,10 +132,10 @@ namespace lormero.Tests
                     valores[m.Groups[1].Value] = WebUtility.HtmlDecode(opcao.Groups[1].Value + opcao.Groups[2].Value);
             }
             // o script do DualListBox (setHiddenFields) grava as duas listas antes do envio
-            if (Html.Contains("id=\"lic_lb\""))
+            foreach (Match m in Regex.Matches(Html, "<select[^>]*id=\"([^\"]*)_lb\""))
             {
-                valores["LeftListBoxValues"] = Lista("lic_lb");
-                valores["RightListBoxValues"] = Lista("lic_rb");
+                valores[m.Groups[1].Value + "_LeftListBoxValues"] = Lista(m.Groups[1].Value + "_lb");
+                valores[m.Groups[1].Value + "_RightListBoxValues"] = Lista(m.Groups[1].Value + "_rb");
             }
             foreach (Match m in Regex.Matches(Html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
                 valores[m.Groups[1].Value] = Regex.Replace(WebUtility.HtmlDecode(m.Groups[2].Value), "^\r?\n", "");

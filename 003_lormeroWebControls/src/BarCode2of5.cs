@@ -102,8 +102,9 @@ namespace lormero.Web.Controls
         larguraImagem,
         alturaBarra);
       img.Save(ms, tipoImagem);
+      img.Dispose();
       ms.Flush();
-      byte[] retBytes = ms.GetBuffer();
+      byte[] retBytes = ms.ToArray();
       ms.Close();
       return retBytes;
     }
@@ -136,12 +137,12 @@ namespace lormero.Web.Controls
           case 'B':
             {
               // Lines stop at alturaBarra - 20, so the bottom 20 pixels stay white.
-              gr.DrawLine(new Pen(Color.Black), i, 0, i, alturaBarra - 20);
+              gr.DrawLine(Pens.Black, i, 0, i, alturaBarra - 20);
               break;
             }
           case 'S':
             {
-              gr.DrawLine(new Pen(Color.White), i, 0, i, alturaBarra - 20);
+              gr.DrawLine(Pens.White, i, 0, i, alturaBarra - 20);
               break;
             }
         }

@@ -80,8 +80,9 @@ namespace lormero.Web.Controls
         larguraImagem,
         alturaBarra);
       img.Save(ms, tipoImagem);
+      img.Dispose();
       ms.Flush();
-      byte[] retBytes = ms.GetBuffer();
+      byte[] retBytes = ms.ToArray();
       ms.Close();
       return retBytes;
     }
@@ -120,7 +121,7 @@ namespace lormero.Web.Controls
       for (int i = 0; i < strCodigo.Length; i++)
         // Verfica se o caracter existe na tabela do padrão 3 de 9. 
         // ( Não pode ser '*' no meio do caracter, '*' define o inicio e fim da leitura )
-        if (_alphabet39.IndexOf(strCodigo[i]) == -1 || strCodigo[i] == '*')
+        if (_alphabet39.IndexOf(char.ToUpper(strCodigo[i])) == -1 || strCodigo[i] == '*')
         {
           // Invalid input draws an error message into the image and returns it instead of
           // throwing, so callers always receive an image.
@@ -129,6 +130,7 @@ namespace lormero.Web.Controls
             Brushes.Red,
             10.0f,
             10.0f);
+          gr.Dispose();
           return img;
         }
 
@@ -157,7 +159,8 @@ namespace lormero.Web.Controls
       }
 
       // Se a largura da imagem não comportar o código, não será gerado o código de barras
-      if (larguraImagem < ttlw)
+      // (as barras começam em topMarginModule, 5 pixels depois da borda)
+      if (larguraImagem < ttlw + topMarginModule)
       {
         // When the image is too narrow, no bars are drawn. The required width is written into the
         // image instead.
@@ -171,6 +174,7 @@ namespace lormero.Web.Controls
           Brushes.Red,
           10.0f,
           30.0f);
+        gr.Dispose();
         return img;
 
       }

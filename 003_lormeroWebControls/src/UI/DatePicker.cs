@@ -271,9 +271,9 @@ namespace lormero.Web.Controls.UI
 					}
 					else
 					{
-						// This is a regex format check only. A value such as "31/02/2024" passes
-						// here, and Convert.ToDateTime below then throws on it.
-						_valid = lormero.Web.Funcoes.ValidaData(this.Text);
+						// The regex checks the format and IsDate the day itself, so a value such as
+						// "31/02/2024" is refused here before Convert.ToDateTime below.
+						_valid = lormero.Web.Funcoes.ValidaData(this.Text) && lormero.Web.Funcoes.IsDate(this.Text);
 						if ( ! _valid )
 						{
 							_errorMessage = "Data inválida.";

@@ -18,7 +18,7 @@ namespace lormero.Web.Controls.UI
 	/// </summary>
 	[
 	DefaultProperty(""),
-	ValidationProperty("RightBoxItems"),
+	ValidationProperty("RightBoxValue"),
 	ToolboxData("<{0}:DualListBox runat=server></{0}:DualListBox>"),
 	Designer(typeof(DualListBox.DualListBoxDesigner))
 	]
@@ -79,6 +79,15 @@ namespace lormero.Web.Controls.UI
 				}
 				return _rightItems;
 			}
+		}
+
+		/// <summary>
+		/// Valor do primeiro item da direita, vazio com a lista vazia; é o valor lido pelos validadores
+		/// </summary>
+		[Browsable(false)]
+		public string RightBoxValue
+		{
+			get { return RightBoxItems.Count > 0 ? RightBoxItems[0].Value : ""; }
 		}
 
 		/// <summary>
@@ -373,8 +382,8 @@ namespace lormero.Web.Controls.UI
 			string rightTemp;
 
 			// recupera os dados dos campos ocultos no cliente.
-			leftTemp = postCollection["LeftListBoxValues"];
-			rightTemp = postCollection["RightListBoxValues"];
+			leftTemp = postCollection[ClientID + "_LeftListBoxValues"];
+			rightTemp = postCollection[ClientID + "_RightListBoxValues"];
 
 			// A missing hidden field is read as an empty list, not as an error.
 			if (leftTemp == null)
@@ -411,7 +420,7 @@ namespace lormero.Web.Controls.UI
 					// Each entry is expected as text, colon, value. info[0] becomes the item text,
 					// with the parked commas and colons put back. info[1] becomes the value.
 					string[] info = myListItemsLeft[i].Split(new Char[]{':'});
-					LeftBoxItems.Add(new ListItem(info[0].Replace("|´|",",").Replace("|`|",":"), info[1]));
+					LeftBoxItems.Add(new ListItem(info[0].Replace("|´|",",").Replace("|`|",":"), info[1].Replace("|´|",",").Replace("|`|",":")));
 					info = null;
 				}
 			}
@@ -422,7 +431,7 @@ namespace lormero.Web.Controls.UI
 				for (int i= 0; i < myListItemsRight.Length; i++)
 				{
 					string[] info = myListItemsRight[i].Split(new Char[]{':'});
-					RightBoxItems.Add(new ListItem(info[0].Replace("|´|",",").Replace("|`|",":"), info[1]));
+					RightBoxItems.Add(new ListItem(info[0].Replace("|´|",",").Replace("|`|",":"), info[1].Replace("|´|",",").Replace("|`|",":")));
 					info = null;
 				}
 			}
@@ -464,12 +473,12 @@ namespace lormero.Web.Controls.UI
 			writer.WriteBeginTag("select");
 			if ( ctl.CssListBoxLeft.Length > 0 )
 				writer.WriteAttribute("class", ctl.CssListBoxLeft);
-			// The select ids are fixed, not derived from ClientID. The client script, the
-			// double-click handlers and setHiddenFields all refer to them by these literal names.
-			writer.WriteAttribute("id", "lic_lb");
+			// The select ids come from ClientID, so each instance on a page has its own lists. The
+			// double-click handlers and setHiddenFields refer to them by these names.
+			writer.WriteAttribute("id", ctl.ClientID + "_lb");
 			writer.WriteAttribute("size", "6");
 			writer.WriteAttribute("multiple", null, false);
-			writer.WriteAttribute("ondblclick","moveDualList('lic_lb','lic_rb',false);return false;");
+			writer.WriteAttribute("ondblclick","moveDualList('" + ctl.ClientID + "_lb','" + ctl.ClientID + "_rb',false);return false;");
 			
 			// O tamanho deste LisBox eh 45% da largura total 
 			int w = (int)(ctl.Width.Value * 0.45);
@@ -506,7 +515,7 @@ namespace lormero.Web.Controls.UI
 
 			// prepara codigos de execução dos botoes.
 
-			onClickcode = "moveDualList(\"lic_lb\",\"lic_rb\",false);return false;";
+			onClickcode = "moveDualList(\"" + ctl.ClientID + "_lb\",\"" + ctl.ClientID + "_rb\",false);return false;";
 			// The single and double arrow buttons call the same script function. The last argument
 			// false moves only the selected items, and true moves every item.
 			writer.Write("<input type='button' value='>' style='width:38px'" 
@@ -519,7 +528,7 @@ namespace lormero.Web.Controls.UI
 			writer.Write("\ttitle='Incluir um ou varios'>");
 			writer.Write("<br>");
 
-			onClickcode = "moveDualList(\"lic_rb\",\"lic_lb\",false);return false;";
+			onClickcode = "moveDualList(\"" + ctl.ClientID + "_rb\",\"" + ctl.ClientID + "_lb\",false);return false;";
 			writer.Write("<input type='button' value='<' style='width:38px'" 
 				+ " id='moveLeft'");
 
@@ -532,7 +541,7 @@ namespace lormero.Web.Controls.UI
 
 			writer.Write("<br>");
 			writer.Write("<br>");
-			onClickcode = "moveDualList(\"lic_lb\",\"lic_rb\",true);return false;";
+			onClickcode = "moveDualList(\"" + ctl.ClientID + "_lb\",\"" + ctl.ClientID + "_rb\",true);return false;";
 
 			writer.Write("<input type='button' value='>>' style='width:38px'" 
 				+ " id='moveAllRight'");
@@ -544,7 +553,7 @@ namespace lormero.Web.Controls.UI
 			writer.Write("\ttitle='Incluir todos'>");
 			writer.Write("<br>");
 
-			onClickcode = "moveDualList(\"lic_rb\",\"lic_lb\",true);return false;";
+			onClickcode = "moveDualList(\"" + ctl.ClientID + "_rb\",\"" + ctl.ClientID + "_lb\",true);return false;";
 			writer.Write("<input type='button' value='<<' style='width:38px'" 
 				+ " id='moveAllLeft'");
 
@@ -569,10 +578,10 @@ namespace lormero.Web.Controls.UI
 			writer.WriteBeginTag("select");
 			if ( ctl.CssListBoxRight.Length > 0 )
 				writer.WriteAttribute("class", ctl.CssListBoxRight);
-			writer.WriteAttribute("id", "lic_rb");
+			writer.WriteAttribute("id", ctl.ClientID + "_rb");
 			writer.WriteAttribute("size", "6");
 			writer.WriteAttribute("multiple", null, false);
-			writer.WriteAttribute("ondblclick","moveDualList('lic_rb','lic_lb',false);return false;");
+			writer.WriteAttribute("ondblclick","moveDualList('" + ctl.ClientID + "_rb','" + ctl.ClientID + "_lb',false);return false;");
 			
 			w = (int)(ctl.Width.Value * 0.45);
 			h = (int) (ctl.Height.Value-10);
@@ -631,12 +640,12 @@ namespace lormero.Web.Controls.UI
 				Page.RegisterClientScriptBlock("lic_DualListBox", sr);
 			
 			// preparar campos ocultos para leitura.
-			Page.RegisterHiddenField("LeftListBoxValues", "");
-			Page.RegisterHiddenField("RightListBoxValues","");
+			Page.RegisterHiddenField(ClientID + "_LeftListBoxValues", "");
+			Page.RegisterHiddenField(ClientID + "_RightListBoxValues","");
 
-			// The ids passed here must match the fixed "lic_lb" and "lic_rb" ids written in
+			// The ids passed here must match the ClientID + "_lb" and "_rb" ids written in
 			// RenderizaControle.
-			Page.RegisterOnSubmitStatement("GetHidden","setHiddenFields('lic_lb','lic_rb');");
+			Page.RegisterOnSubmitStatement("GetHidden" + ClientID,"setHiddenFields('" + ClientID + "_lb','" + ClientID + "_rb','" + ClientID + "');");
 		}
 
 		/// <summary>

@@ -8,8 +8,8 @@ function moveDualList(origem, destino, todos) {
   }
 }
 
-// Grava as duas listas nos campos ocultos: texto|~|valor, itens separados por |^|
-function setHiddenFields(esquerda, direita) {
+// Grava as duas listas nos campos ocultos do controle: texto|~|valor, itens separados por |^|
+function setHiddenFields(esquerda, direita, controle) {
   function lista(id) {
     var s = document.getElementById(id), itens = [];
     if (!s) return '';
@@ -17,7 +17,7 @@ function setHiddenFields(esquerda, direita) {
       itens.push(s.options[i].text + '|~|' + s.options[i].value);
     return itens.join('|^|');
   }
-  document.getElementsByName('LeftListBoxValues')[0].value = lista(esquerda);
-  document.getElementsByName('RightListBoxValues')[0].value = lista(direita);
+  document.getElementsByName(controle + '_LeftListBoxValues')[0].value = lista(esquerda);
+  document.getElementsByName(controle + '_RightListBoxValues')[0].value = lista(direita);
 }
 </script>

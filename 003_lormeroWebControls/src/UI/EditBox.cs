@@ -146,12 +146,13 @@ namespace lormero.Web.Controls.UI
 				// 14. OnInit recomputes MaxLength from GetMask for these formats. Identifier,
 				// phone and postcode formats also clear any range, since a range check does not
 				// apply to them.
+				ViewState["Format"] = value;
 				switch (value)
 				{
 					case FormatList.CNPJ:
 						MaxLength = MASK_CNPJ.Length;
-						// Decimals is set to 0 before Format is stored, so the Currency check in
-						// the Decimals setter still sees the previous format.
+						// Format is stored before Decimals is set to 0, so the Currency check in
+						// the Decimals setter sees the new format.
 						Decimals = 0;
 						ControleExtenso = string.Empty;
 						MaxValue = string.Empty;
@@ -211,7 +212,6 @@ namespace lormero.Web.Controls.UI
 						MinValue = string.Empty;
 						break;
 				}
-				ViewState["Format"] = value;
 			}
 		}
 
@@ -888,13 +888,13 @@ namespace lormero.Web.Controls.UI
 				rgVal.ID = ClientID + "_rgv";
 				rgVal.EnableViewState = false;
 				rgVal.ControlToValidate = ID;
-				// A missing bound is filled with a date, so a one-sided range only parses
-				// correctly when the validator Type is Date. These assignments are also written to
-				// ViewState.
+				// A missing bound is filled with a number for Number and Currency and with a date
+				// otherwise, so it parses as the validator Type below. These assignments are also
+				// written to ViewState.
 				if (MinValue.Length == 0)
-					MinValue = "01/01/1890";
+					MinValue = Format == FormatList.Number || Format == FormatList.Currency ? int.MinValue.ToString() : "01/01/1890";
 				if (MaxValue.Length == 0)
-					MaxValue = "31/12/2100";
+					MaxValue = Format == FormatList.Number || Format == FormatList.Currency ? int.MaxValue.ToString() : "31/12/2100";
 				rgVal.MinimumValue = MinValue;
 				rgVal.MaximumValue = MaxValue;
 				rgVal.Text = "&nbsp;*";
@@ -973,9 +973,7 @@ namespace lormero.Web.Controls.UI
 					rev.ControlToValidate = ID;
 					rev.EnableViewState = false;
 					rev.EnableClientScript = true;
-					// The displayed error message uses the text message, while the tooltip uses
-					// the e-mail message.
-					rev.ErrorMessage = MSG_ERRO_TEXTO_INVALIDO;
+					rev.ErrorMessage = MSG_ERRO_EMAIL_INVALIDO;
 					rev.ToolTip = MSG_ERRO_EMAIL_INVALIDO;
 					rev.Display = ValidatorDisplay.Dynamic;
 					rev.CssClass = CSSValidator;
@@ -1105,7 +1103,7 @@ namespace lormero.Web.Controls.UI
 				switch (fmt)
 				{
 					case FormatList.Number:
-						strMask = string.Format("{0:n}",value);
+						strMask = "n";
 						break;
 					case FormatList.CNPJ:
 						strMask = MASK_CNPJ;

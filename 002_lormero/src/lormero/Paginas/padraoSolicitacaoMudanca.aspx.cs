@@ -362,7 +362,7 @@ namespace lormero.Paginas
                 int nCodigoChamado = int.MinValue;
 
                 if (txtCodigoChamado.Text != "")
-                    nCodigoChamado = Convert.ToInt32(txtCodigoChamado.Text);
+                    nCodigoChamado = Convert.ToInt32(txtCodigoChamado.Value);
 
                 if (cboStatus.SelectedIndex > 0)
                     CodigoStatus = Convert.ToInt32(cboStatus.SelectedValue);
@@ -530,14 +530,14 @@ namespace lormero.Paginas
         }
 
         /// <summary>
-        /// Copies the form into cls. txtIdMudanca and the status, type, responsible and approver
-        /// values must hold integer text, because Convert.ToInt32 throws FormatException on empty
-        /// text.
+        /// Copies the form into cls. txtIdMudanca is read without the thousands separators its
+        /// onblur adds; the status, type, responsible and approver values must hold integer text,
+        /// because Convert.ToInt32 throws FormatException on empty text.
         /// </summary>
         private void descarregarcontroles(lormero.Negocio.clsSolicitacaoMudanca cls)
         {
             cls.CodigoUsuario = System.Convert.ToInt32(Session[C_USUARIO_LOGADO]);
-            cls.Codigo = System.Convert.ToInt32(txtIdMudanca.Text);
+            cls.Codigo = System.Convert.ToInt32(txtIdMudanca.Value);
             cls.CodigoStatusMudanca = System.Convert.ToInt32(cboStatusSolicitacao.SelectedValue);
             cls.TituloEmail = txtTituloEmailClientes.Text;
             cls.DescricaoMudanca = txtdescricaomudanca.Text;

@@ -174,12 +174,13 @@ namespace lormero.Web
 					iSoma += int.Parse(strNumero.Substring(i - 1, 1)) * iMulti;
 				}
 
-				// (sum*10)%11 is equivalent to the check digit 11-(sum%11). Results 10 and 11 map
-				// to 0. Example: "261533" sums to 3*2+3*3+5*4+1*5+6*6+2*7 = 90, and 900 % 11 = 9.
+				// (sum*10)%11 is equivalent to the check digit 11-(sum%11). A result of 10 maps
+				// to 1, as the summary says. Example: "261533" sums to 3*2+3*3+5*4+1*5+6*6+2*7 = 90,
+				// and 900 % 11 = 9.
 				iMod = ( iSoma * 10 ) % 11;
 
 				if ( iMod == 10 || iMod == 11 )
-					iMod = 0;
+					iMod = 1;
 
 				return iMod;
 			}
