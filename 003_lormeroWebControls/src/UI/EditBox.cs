@@ -891,10 +891,11 @@ namespace lormero.Web.Controls.UI
 				// A missing bound is filled with a number for Number and Currency and with a date
 				// otherwise, so it parses as the validator Type below. These assignments are also
 				// written to ViewState.
+				bool bNumerico = Format == FormatList.Number || Format == FormatList.Currency;
 				if (MinValue.Length == 0)
-					MinValue = Format == FormatList.Number || Format == FormatList.Currency ? int.MinValue.ToString() : "01/01/1890";
+					MinValue = bNumerico ? int.MinValue.ToString() : "01/01/1890";
 				if (MaxValue.Length == 0)
-					MaxValue = Format == FormatList.Number || Format == FormatList.Currency ? int.MaxValue.ToString() : "31/12/2100";
+					MaxValue = bNumerico ? int.MaxValue.ToString() : "31/12/2100";
 				rgVal.MinimumValue = MinValue;
 				rgVal.MaximumValue = MaxValue;
 				rgVal.Text = "&nbsp;*";

@@ -156,14 +156,15 @@ namespace lormero.Paginas
                     }
 
                     // Each session writes its own file, so concurrent users keep their own export.
-                    if (System.IO.File.Exists(sCaminhoFisico + @"\saida\" + Session.SessionID + "_mailling.csv"))
+                    string sArquivo = sCaminhoFisico + @"\saida\" + Session.SessionID + "_mailling.csv";
+                    if (System.IO.File.Exists(sArquivo))
                     {
-                        System.IO.File.Delete(sCaminhoFisico + @"\saida\" + Session.SessionID + "_mailling.csv");
+                        System.IO.File.Delete(sArquivo);
                     }
 
                     Boolean bGeraCabecalho = true;
 
-                    using (StreamWriter file = new StreamWriter(sCaminhoFisico + @"\saida\" + Session.SessionID + "_mailling.csv"))
+                    using (StreamWriter file = new StreamWriter(sArquivo))
                     {
                         // The flag is always true on entry, so the header is always written
                         // exactly once.
