@@ -66,7 +66,7 @@ namespace lormero.Negocio
             for (int i = 0; i < valores.Length; i++)
                 valores[i].Value = MinValueToNull(valores[i].Value);
 
-            return (object[])valores;
+            return valores;
         }
 
         /// <summary>

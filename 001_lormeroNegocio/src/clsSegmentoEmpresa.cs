@@ -103,7 +103,7 @@ namespace lormero.Negocio
             xmlWriter.WriteStartElement("xml");
             xmlWriter.WriteStartElement("dados_empresa_admin");
             xmlWriter.WriteStartElement("dado_empresa_admin");
-            clsUtil.EscreverAtributo(xmlWriter, "cd_admin_segmento_empresa", (object)v_cd_admin_segmento_empresa);
+            clsUtil.EscreverAtributo(xmlWriter, "cd_admin_segmento_empresa", v_cd_admin_segmento_empresa);
             clsUtil.EscreverAtributo(xmlWriter, "ds_segmento_empresa", v_ds_segmento_empresa);
             clsUtil.EscreverAtributo(xmlWriter, "ds_pasta", v_ds_pasta);
             xmlWriter.WriteEndElement();

@@ -1,5 +1,4 @@
 using System;
-using System;
 using System.Data;
 using lormero.AcessoDados;
 using System.Collections;

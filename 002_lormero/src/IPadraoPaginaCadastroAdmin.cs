@@ -182,7 +182,7 @@ public class IPadraoPaginaCadastroAdmin : Ipadraopagina
         dsConsulta = null;
 
         // Tells btnConfirmar_Click in derived pages to insert rather than update.
-        tipoOperacao = 1;
+        tipoOperacao = (int)TipoAcao.Incluir;
 
         dtgDadosPadrao.CurrentPageIndex = 0;
         dtgDadosPadrao.DataBind();

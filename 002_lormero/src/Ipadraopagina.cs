@@ -105,9 +105,9 @@ public class Ipadraopagina	: System.Web.UI.Page
 			{
 				get
 				{
-					// -32768 marks a missing profile; it is not int.MinValue like the user code.
+					// short.MinValue marks a missing profile; it is not int.MinValue like the user code.
 					if(Session[C_USUARIO_LOGADO_PERFIL] == null)
-						return -32768;
+						return short.MinValue;
 					else
 						return Convert.ToInt32(Session[C_USUARIO_LOGADO_PERFIL]);
 				}
@@ -895,8 +895,6 @@ public class Ipadraopagina	: System.Web.UI.Page
 
 		public void EnvioEmail(string strFrom, string strsubject, string strBody, string strTo)
 		{
-            AppSettingsReader config = new AppSettingsReader();
-        
             MailMessage mail = new MailMessage();
             SmtpClient client = new SmtpClient();
 

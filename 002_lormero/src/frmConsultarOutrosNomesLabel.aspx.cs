@@ -6,7 +6,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using System.Data.SqlClient;
-using System.Web.UI.HtmlControls;
 
 
 

@@ -80,7 +80,7 @@ public partial class padraoEmpresa : IPadraoPaginaCadastroAdmin
         // int.MinValue marks "no insert happened", and both the SharePoint step and the comparison
         // with homologação rely on it.
         retornoProducao = int.MinValue;
-        if (this.tipoOperacao == 1)
+        if (this.tipoOperacao == (int)TipoAcao.Incluir)
         {
             try
             {
@@ -239,8 +239,8 @@ public partial class padraoEmpresa : IPadraoPaginaCadastroAdmin
             this.pnlPesquisa.Visible = false;
             this.pnlGrid.Visible = false;
 
-            // 2 selects the update branch in btnConfirmar_Click, and 1 is the insert.
-            this.tipoOperacao = 2;
+            // Alterar selects the update branch in btnConfirmar_Click, and Incluir the insert.
+            this.tipoOperacao = (int)TipoAcao.Alterar;
 
           
 
@@ -394,10 +394,6 @@ public partial class padraoEmpresa : IPadraoPaginaCadastroAdmin
 
         try
         {
-            lormero.Web.Controls.UI.ComboBox cboDestino = this.cboSegmentoEmpresaModelo;
-            lormero.Web.Controls.UI.ComboBox cboDestino2 = this.cboEmpresa;
-
-               
             //Órigem
 
             lormero.Negocio.clsEmpresa clsOrigem = new lormero.Negocio.clsEmpresa();
@@ -405,10 +401,8 @@ public partial class padraoEmpresa : IPadraoPaginaCadastroAdmin
             // combo.
             DataTable DTOrigem = clsOrigem.Pesquisar();
 
-            object objCategoria = DTOrigem;
-
-            cboDestino2.DataSource = DTOrigem;
-            cboDestino.DataSource = objCategoria;
+            cboEmpresa.DataSource = DTOrigem;
+            cboSegmentoEmpresaModelo.DataSource = DTOrigem;
 
             cboEmpresa.DataBind();
             cboSegmentoEmpresaModelo.DataBind();

@@ -224,7 +224,7 @@ public partial class padraoUsuario : IPadraoPaginaCadastroAdmin
                 txtemail.Enabled = false;
 
                 //altera o valor da operação para operaçao de edição
-                tipoOperacao = 2;
+                tipoOperacao = (int)TipoAcao.Alterar;
 
                 try
                 {
@@ -443,7 +443,7 @@ public partial class padraoUsuario : IPadraoPaginaCadastroAdmin
             litEdita.Text = "";
             litPesquisa.Text = "";
 
-            if (tipoOperacao == 1)
+            if (tipoOperacao == (int)TipoAcao.Incluir)
             { // inserir
                 #region execulta metodo inserir do clsUsuario
                 try
@@ -467,7 +467,7 @@ public partial class padraoUsuario : IPadraoPaginaCadastroAdmin
 
                 #endregion
             }
-            else if (tipoOperacao == 2)
+            else if (tipoOperacao == (int)TipoAcao.Alterar)
             {
                 #region execulta metodo alterar do clsUsuario
                 try

@@ -24,7 +24,6 @@ namespace lormero.Paginas
             if (Session[C_USUARIO_LOGADO_LOGIN] == null)
                 Response.Redirect(FormsAuthentication.LoginUrl + "?ErrorNumber=1");
             lblUsuarioLogado.Text = Session[C_USUARIO_LOGADO_LOGIN].ToString();
-            string menu="";
             // Reset first so each load rebuilds the menu instead of appending to script left from
             // earlier requests.
             Session["Menu"]="";
@@ -35,7 +34,6 @@ namespace lormero.Paginas
             Session["Menu"]=Session["Menu"] + @"var itemMenu1 = new Menu();"
                                                         +menuAdminSistema
                                                         +"mb.add( tmp = new MenuButton('Administrativo', itemMenu1 ) );tmp.mnemonic = '';";
-			menu="";
 		}
 
 		override protected void OnInit(EventArgs e)

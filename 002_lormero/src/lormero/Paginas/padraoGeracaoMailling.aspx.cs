@@ -197,14 +197,14 @@ namespace lormero.Paginas
         {
             try
             {
-                lormero.Negocio.clsEmpresa osCid1 = new lormero.Negocio.clsEmpresa();
+                lormero.Negocio.clsEmpresa osEmpresa = new lormero.Negocio.clsEmpresa();
 
-                cboEmpresa.DataSource = osCid1.Pesquisar();
+                cboEmpresa.DataSource = osEmpresa.Pesquisar();
                 cboEmpresa.DataBind();
 
-                lormero.Negocio.clsSegmentoEmpresa osCid = new lormero.Negocio.clsSegmentoEmpresa();
+                lormero.Negocio.clsSegmentoEmpresa osSegmentoEmpresa = new lormero.Negocio.clsSegmentoEmpresa();
 
-                cboSegmentoEmpresa.DataSource = osCid.Pesquisar();
+                cboSegmentoEmpresa.DataSource = osSegmentoEmpresa.Pesquisar();
                 cboSegmentoEmpresa.DataBind();
 
             }

@@ -200,7 +200,7 @@ namespace lormero.Paginas
         private void carregaCombos()
         {
             lormero.Negocio.clsSolicitacaoMudanca cls = new lormero.Negocio.clsSolicitacaoMudanca();
-            cboStatus.DataSource = cls.Carregar().Tables[0];
+            cboStatus.DataSource = cls.Carregar().Tables[(int)(lormero.Negocio.clsSolicitacaoMudanca.TabelasConsulta.CONSULTA_STATUS)];
             cboStatus.DataBind();
         }
 
@@ -220,7 +220,6 @@ namespace lormero.Paginas
                 string login = "";
 
                 string ArquivoAtual = "";
-                string ArquivoNovo = "";
 
                 System.Configuration.AppSettingsReader oAppConfig = new System.Configuration.AppSettingsReader();
                 // AppSettingsReader.GetValue throws InvalidOperationException when the key is
